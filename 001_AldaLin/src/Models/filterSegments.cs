@@ -1,0 +1,14 @@
+namespace AldaLin.Models
+{
+    public class filterSegments
+    {
+        public string SegmentId
+        {
+            get; set;
+        }
+        public string name
+        {
+            get; set;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace AldaLin.ViewModels
+{
+    public class ProductsViewModel : BaseViewModel
+    {
+        public interface IProductsView
+        {
+        }
+    }
+}

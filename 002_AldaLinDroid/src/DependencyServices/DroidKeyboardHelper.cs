@@ -1,0 +1,23 @@
+using Android.App;
+using Android.Views.InputMethods;
+using AldaLin.Interfaces;
+using Xamarin.Forms;
+
+namespace AldaLin.Droid.DependencyServices
+{
+    public class DroidKeyboardHelper : IKeyboardHelper
+    {
+        public void HideKeyboard()
+        {
+            var context = Forms.Context;
+            var inputMethodManager = context.GetSystemService(Android.Content.Context.InputMethodService) as InputMethodManager;
+            if (inputMethodManager != null && context is Activity)
+            {
+                var Activity = context as Activity;
+                var token = Activity.CurrentFocus?.WindowToken;
+                inputMethodManager.HideSoftInputFromWindow(token, HideSoftInputFlags.None);
+                Activity.Window.DecorView.ClearFocus();
+            }
+        }
+    }
+}

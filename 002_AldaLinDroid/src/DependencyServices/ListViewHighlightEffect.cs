@@ -1,0 +1,28 @@
+using Android.Views;
+using Android.Widget;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using ListView = Android.Widget.ListView;
+
+namespace AldaLin.Droid.DependencyServices
+{
+    public class ListViewHighlightEffect : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+            ListView listView = (ListView)Control;
+            listView.ChoiceMode = ChoiceMode.None;
+
+            if (listView != null)
+            {
+                listView.SetSelector(Android.Resource.Color.Transparent);
+                listView.CacheColorHint = Android.Graphics.Color.Transparent;
+                listView.CacheColorHint = Color.Transparent.ToAndroid();
+            }
+        }
+
+        protected override void OnDetached()
+        {
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using Android.Webkit;
+using AldaLin.Interfaces;
+using Xamarin.Forms;
+
+namespace AldaLin.Droid
+{
+    public class IClearCookiesImplementation : IClearCookies
+    {
+        public void Clear()
+        {
+            if (CookieManager.Instance.HasCookies)
+            {
+                if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+                {
+                    CookieManager.Instance.RemoveAllCookies(null);
+                    CookieManager.Instance.RemoveSessionCookies(null);
+                }
+                else
+                {
+                    CookieManager.Instance.RemoveAllCookie();
+                    CookieManager.Instance.RemoveSessionCookie();
+                }
+            }
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                var webView = new WebView(Android.App.Application.Context);
+                webView.ClearCache(true);
+            });
+        }
+    }
+}
