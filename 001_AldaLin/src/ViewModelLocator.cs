@@ -11,7 +11,7 @@ namespace AldaLin
         public ViewModelLocator()
         {
 
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
+            ServiceLocator.SetLocatorProvider(() => new SimpleIocServiceLocator());
 
             SimpleIoc.Default.Register<BaseViewModel>();
             SimpleIoc.Default.Register<LoginViewModel>();

@@ -1,6 +1,9 @@
 using Android.Webkit;
 using AldaLin.Interfaces;
 using Xamarin.Forms;
+using WebView = Android.Webkit.WebView;
+
+[assembly: Dependency(typeof(AldaLin.Droid.IClearCookiesImplementation))]
 
 namespace AldaLin.Droid
 {

@@ -40,7 +40,8 @@ namespace AldaLin.Helper
 
         static string GetBaseURL()
         {
-            return "https://api.labvisits.example/api/";
+            var url = Environment.GetEnvironmentVariable("ALDALIN_API_URL");
+            return string.IsNullOrEmpty(url) ? "https://api.labvisits.example/api/" : url.TrimEnd('/') + "/";
         }
 
         public static string GetUpcomingVisitsUrl()

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AldaLin.Styles 
 {
-    [XamlFilePath("Styles/DefaultTheme.xaml")]
     public partial class DefaultTheme : ContentPage
     {
         public DefaultTheme()

@@ -1,4 +1,3 @@
-using AldaLin.SQLiteTable;
 
 namespace AldaLin.Utility
 {

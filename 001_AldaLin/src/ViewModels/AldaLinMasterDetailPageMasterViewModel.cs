@@ -1,14 +1,10 @@
 using AldaLin.AppServices;
 using AldaLin.DataLayer.Services;
-using AldaLin.Enums;
 using AldaLin.Models;
 using AldaLin.ViewModels.Base;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using AldaLin.Resources;
-using AldaLin.Pages;
 using Xamarin.Forms;
-using AldaLin.Helpers;
 
 
 namespace AldaLin.ViewModels

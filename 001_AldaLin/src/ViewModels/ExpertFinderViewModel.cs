@@ -4,7 +4,6 @@ using AldaLin.DataLayer.ServiceModel;
 using AldaLin.DataLayer.Services;
 using AldaLin.Interfaces;
 using AldaLin.Models;
-using AldaLin.Resx;
 using AldaLin.ViewModels.Base;
 using System;
 using System.Collections.Generic;

@@ -9,12 +9,7 @@ using AldaLin.Models;
 using AldaLin.ViewModels.Base;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using AldaLin.Resources;
 using System.Collections.Generic;
-using AldaLin.Enums;
-using AldaLin.Helpers;
-using AldaLin.Pages;
-using AldaLin.Pages.To_Delete;
 
 namespace AldaLin.ViewModels
 {

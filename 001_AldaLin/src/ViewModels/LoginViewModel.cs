@@ -1,7 +1,6 @@
 using AldaLin.AppServices;
 using AldaLin.DataLayer.ServiceModel;
 using AldaLin.DataLayer.Services;
-using AldaLin.Enums;
 using AldaLin.Models;
 using AldaLin.ViewModels.Base;
 using Newtonsoft.Json;

@@ -16,7 +16,7 @@ using FFImageLoading.Forms;
 
 namespace AldaLin.ViewModels
 {
-    public class ProductsViewModel : BaseViewModel
+    public partial class ProductsViewModel : BaseViewModel
     {
         #region Declaration
 

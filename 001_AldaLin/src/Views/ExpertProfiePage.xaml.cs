@@ -1,5 +1,4 @@
 using AldaLin.Models;
-using AldaLin.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AldaLin.AppServices;

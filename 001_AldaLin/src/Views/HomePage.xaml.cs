@@ -1,17 +1,17 @@
 using AldaLin.AppServices;
 using AldaLin.Interfaces;
 using AldaLin.Models;
-using AldaLin.Utils;
 using AldaLin.ViewModels;
 using AldaLin.ViewModels.Base;
 using AldaLin.Views.Template;
-using Plugin.InputKit.Shared.Controls;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace AldaLin.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, HomePageViewModel.IHomePageView
     {
         private HomePageViewModel homePageViewModel;

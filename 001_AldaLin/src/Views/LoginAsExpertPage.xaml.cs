@@ -2,8 +2,6 @@ using AldaLin.AppServices;
 using AldaLin.DataLayer.Services;
 using AldaLin.Interfaces;
 using AldaLin.Models;
-using AldaLin.ViewModel.Application;
-using AldaLin.Views.ExpertLogin;
 using AldaLin.Views.MasterDetailMenu;
 using AldaLin.Views.Template;
 using System;

@@ -2,7 +2,6 @@ using AldaLin.AppServices;
 using AldaLin.Behaviors;
 using AldaLin.ExtendedControls;
 using AldaLin.Interfaces;
-using AldaLin.Services;
 using AldaLin.ViewModels;
 using AldaLin.Views.MasterDetailMenu;
 using System;

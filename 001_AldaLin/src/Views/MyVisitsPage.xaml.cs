@@ -32,7 +32,7 @@ namespace AldaLin.Views
             base.OnAppearing();
             if (!AldaLinApplicationContext.Instance.AppResumed)
             {
-                MessagingCenter.Subscribe<Base.BaseViewModel>(this, "RefreshMainPage", async (sender) => { await InitializeView(); });
+                MessagingCenter.Subscribe<ViewModels.Base.BaseViewModel>(this, "RefreshMainPage", async (sender) => { await InitializeView(); });
                 await InitializeView();
             }
             else

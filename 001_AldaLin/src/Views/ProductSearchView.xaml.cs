@@ -1,7 +1,5 @@
 using AldaLin.AppServices;
-using AldaLin.Messages;
 using AldaLin.Models;
-using AldaLin.Responses;
 using AldaLin.ViewModels;
 using AldaLin.ViewModels.Base;
 using System;

@@ -2,11 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AldaLin.ViewModels;
 using AldaLin;
-using AldaLin.Auth;
 using AldaLin.Views.Template;
 using AldaLin.Views.Template.Product;
-using AldaLin.App;
-using static AldaLin.App.PreviousPage.PreviousPageStatic;
 using FFImageLoading.Forms;
 using Xamarin.Essentials;
 
@@ -90,7 +87,7 @@ namespace AldaLin.Views
             {
                 var product = new AllProductTemplate();
                 product.SetBinding(AllProductTemplate.ParentContextProperty, new Binding("BindingContext", source: this));
-                product.SetValue(Layout.PaddingProperty, new Thickness(10));
+                product.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10));
                 FlexLayout.SetBasis(product, new FlexBasis(0.5f, true));
                 FlexLayout.SetAlignSelf(product, FlexAlignSelf.Start);
 

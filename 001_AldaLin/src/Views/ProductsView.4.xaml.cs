@@ -1,4 +1,3 @@
-using AldaLin.Helpers;
 using AldaLin.ViewModels;
 using AldaLin.Views.Template.Product;
 using Xamarin.Forms;

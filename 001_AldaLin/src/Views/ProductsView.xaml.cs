@@ -10,11 +10,9 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
-using AldaLin.Services;
 using AldaLin.ViewModels;
 using AldaLin.Views.Template;
 using FFImageLoading.Forms;
-using AldaLin.Resources;
 using AldaLin.ViewModels.Base;
 
 namespace AldaLin.Views
@@ -23,6 +21,11 @@ namespace AldaLin.Views
         private ProductsViewModel productsViewModel;
         public ProductsView(){
             InitializeComponent();           
+            productListView.ItemTemplate = CreateProductItemTemplate();
+            ProductsCollection.ItemTemplate = CreateProductGridItemTemplate();
+            favouritesListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            FavouritesCollection.ItemTemplate = new DataTemplate(LoadDataTemplateFlexxx);
+            BindableLayout.SetItemTemplate(filterRibbon, CreateFilterItemTemplate());
             productsViewModel = App.Locator.Products;
             BindingContext = productsViewModel;
             productsViewModel.Attach(this);       

@@ -4,6 +4,8 @@ using Android.Provider;
 using Android.Util;
 using AldaLin.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(AldaLin.Droid.DependencyServices.AndroidDeviceInfo))]
+
 namespace AldaLin.Droid.DependencyServices
 {
     public class AndroidDeviceInfo : IDeviceInfo

@@ -5,6 +5,8 @@ using AldaLin.Interfaces;
 using AldaLin.Utility;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(AldaLin.Droid.DependencyServices.AndroidNotificationManager))]
+
 namespace AldaLin.Droid.DependencyServices
 {
     public class AndroidNotificationManager : INotificationManager

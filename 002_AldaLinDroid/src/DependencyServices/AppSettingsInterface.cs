@@ -2,6 +2,8 @@ using Android.Content;
 using Android.Net;
 using AldaLin.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(AldaLin.Droid.DependencyServices.AppSettingsInterface))]
+
 namespace AldaLin.Droid.DependencyServices
 {
     public class AppSettingsInterface : IAppSettingsHelper

@@ -3,6 +3,8 @@ using Android.Views.InputMethods;
 using AldaLin.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(AldaLin.Droid.DependencyServices.DroidKeyboardHelper))]
+
 namespace AldaLin.Droid.DependencyServices
 {
     public class DroidKeyboardHelper : IKeyboardHelper

@@ -4,6 +4,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ListView = Android.Widget.ListView;
 
+[assembly: ResolutionGroupName("AldaLin")]
+[assembly: ExportEffect(typeof(AldaLin.Droid.DependencyServices.ListViewHighlightEffect), "ListViewHighlightEffect")]
+
 namespace AldaLin.Droid.DependencyServices
 {
     public class ListViewHighlightEffect : PlatformEffect

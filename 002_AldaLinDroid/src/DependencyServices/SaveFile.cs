@@ -9,6 +9,8 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(AldaLin.Droid.DependencyServices.SaveFile))]
+
 namespace AldaLin.Droid.DependencyServices
 {
     class SaveFile : ISaveFile

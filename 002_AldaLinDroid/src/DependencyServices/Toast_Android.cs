@@ -2,6 +2,8 @@ using Android.Widget;
 using AldaLin.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(AldaLin.Droid.DependencyServices.Toast_Android))]
+
 namespace AldaLin.Droid.DependencyServices
 {
     public class Toast_Android : IToast

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AldaLin.ExtendedControls.ExtendedEntry), typeof(AldaLin.Droid.Renderers.ExtendedEntryRenderer))]
 namespace AldaLin.Droid.Renderers
 { 
     using Android.Content;
@@ -20,9 +21,9 @@ namespace AldaLin.Droid.Renderers
             ExtendedEntry entry = (ExtendedEntry)this.Element;
             switch (entry.EntryBorderStyle)
             {
-                case EntryBorderStyleTypes.Default:
+                case EntryBorderStyleTypes.DefaultStyle:
                     break;
-                case EntryBorderStyleTypes.NoBorder:
+                case EntryBorderStyleTypes.NoBorderStyle:
                     this.Control.Background.Alpha = 0;
                     break;
                 default:

@@ -6,6 +6,8 @@ using AldaLin.ExtendedControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(SearchExtendedEntry), typeof(SearchExtendedEntryRenderer))]
+
 namespace AldaLin.Droid.Renderers
 { 
     public class SearchExtendedEntryRenderer : EntryRenderer
@@ -21,9 +23,9 @@ namespace AldaLin.Droid.Renderers
             var entry = (SearchExtendedEntry)this.Element;
             switch (entry.EntryBorderStyle)
             {
-                case EntryBorderStyleTypes.Default:
+                case EntryBorderStyleTypes.DefaultStyle:
                     break;
-                case EntryBorderStyleTypes.NoBorder:
+                case EntryBorderStyleTypes.NoBorderStyle:
                     this.Control.Background.Alpha = 0;
                     break;
                 default:

@@ -62,7 +62,7 @@ namespace AldaLin.DataLayer.Mapper
 
                 if (serviceModel.Msite.SiteMandatories != null)
                 {
-                    foreach (SiteMandatory mandatory in serviceModel.Msite.SiteMandatories)
+                    foreach (var mandatory in serviceModel.Msite.SiteMandatories)
                     {
                         if (!string.IsNullOrEmpty(mandatory.MandatoryName))
                         {

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using AldaLin.DataLayer.Dal;
 
 namespace AldaLin.DataLayer.Services
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using AldaLin.AppServices;
-using AldaLin.Constants;
 using AldaLin.DataLayer.Services;
 using AldaLin.Interfaces;
 using AldaLin.ViewModels;

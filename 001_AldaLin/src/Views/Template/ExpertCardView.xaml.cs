@@ -2,7 +2,6 @@ using AldaLin.ViewModels;
 
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
-using AldaLin.Models.CellOutputModels;
 using FFImageLoading.Forms;
 
 namespace AldaLin.Views.Template

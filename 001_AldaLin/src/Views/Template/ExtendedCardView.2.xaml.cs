@@ -5,13 +5,7 @@ using Xamarin.Forms.Xaml;
 using AldaLin.ViewModels;
 using Xamarin.Essentials;
 using Microsoft.AppCenter.Crashes;
-using AldaLin.Services;
-using AldaLin.Views.AddCart;
-using AldaLin.WidgetsView;
 using AldaLin.Utility;
-using AldaLin.Views.Checkin;
-using AldaLin.Views.Toast;
-using AldaLin.Singleton;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Newtonsoft.Json;
@@ -39,11 +33,6 @@ namespace AldaLin.Views.Template
         private Image checkoutarrow;
         private Button checkinbtn;
         private Button checkoutbtn;
-
-        public ExtendedCardView()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -138,11 +127,11 @@ namespace AldaLin.Views.Template
 
             listofinfo = new StackLayout { Padding = new Thickness(20, 0, 10, 10) };
             listofinfo.SetBinding(BindableLayout.ItemsSourceProperty, "Videos");
-            BindableLayout.SetItemTemplate(listofinfo, new DataTemplate(CreateVideoItemView));
+            BindableLayout.SetItemTemplate(listofinfo, CreateVideoTemplate());
 
             justforscroll = new StackLayout { Margin = new Thickness(0, 0, 0, 0), Padding = new Thickness(20, 10, 20, 40) };
             justforscroll.SetBinding(BindableLayout.ItemsSourceProperty, "VisitInfos");
-            BindableLayout.SetItemTemplate(justforscroll, new DataTemplate(CreateVisitInfoItemView));
+            BindableLayout.SetItemTemplate(justforscroll, new DataTemplate(LoadDataTemplate));
 
             stack = new StackLayout { Margin = new Thickness(0), Padding = new Thickness(0) };
             stack.Children.Add(labinfo);

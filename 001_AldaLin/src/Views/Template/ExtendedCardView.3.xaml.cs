@@ -1,4 +1,3 @@
-using AldaLin.Services;
 using AldaLin.ViewModels;
 using AldaLin.ViewModels.Base;
 using System;
@@ -7,11 +6,9 @@ using Xamarin.Forms.Xaml;
 using AldaLin.Utility;
 using AldaLin.Models;
 using System.Windows.Input;
-using AldaLin.Messages;
 
 namespace AldaLin.Views.Template
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExtendedCardView : ContentView
     {
         public static readonly BindableProperty HeightOfCardProperty =
@@ -51,27 +48,6 @@ namespace AldaLin.Views.Template
         }
         #endregion
 
-
-        #region parentContextProperty
-        private static void OnParentContextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            var eh = bindable as ExtendedCardView;
-            eh.BindingContextChanged += eh.ExtendedHeader_BindingContextChanged;
-        }
-
-        private void ExtendedHeader_BindingContextChanged(object sender, EventArgs e)
-        {
-            var eh = sender as ExtendedCardView;
-            eh.ParentContext = eh.BindingContext;
-            eh.BindingContextChanged -= eh.ExtendedHeader_BindingContextChanged;
-        }
-        #endregion
-
-
-        public ExtendedCardView()
-        {
-            InitializeComponent();
-        }
 
         private DataTemplate CreateVideoTemplate()
         {
@@ -115,12 +91,6 @@ namespace AldaLin.Views.Template
 
                 return item;
             });
-        }
-
-        public void VideoUrlTapped(object s, System.EventArgs args)
-        {
-            Video obj = (Video)((Label)s).BindingContext;
-            VideoWorker.OpenApp(obj.Url);
         }
     }
 }

@@ -2,7 +2,6 @@ using FFImageLoading;
 using FFImageLoading.Transformations;
 using Xamarin.Forms;
 using System.Windows.Input;
-using AldaLin.Views.Control;
 using Xamarin.Forms.Xaml;
 
 namespace AldaLin.Views.Template

@@ -1,9 +1,0 @@
-namespace AldaLin.ViewModels
-{
-    public class ProductsViewModel : BaseViewModel
-    {
-        public interface IProductsView
-        {
-        }
-    }
-}

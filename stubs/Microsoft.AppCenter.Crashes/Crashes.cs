@@ -1,0 +1,21 @@
+// Stand-in for the Microsoft.AppCenter.Crashes package (not served here): instead of sending a
+// handled error to the crash reporting service, TrackError writes it, with its properties, to
+// standard error.
+using System;
+using System.Collections.Generic;
+
+namespace Microsoft.AppCenter.Crashes
+{
+    public static class Crashes
+    {
+        public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
+        {
+            Console.Error.WriteLine("Crashes.TrackError: " + exception);
+            if (properties != null)
+            {
+                foreach (var property in properties)
+                    Console.Error.WriteLine("    " + property.Key + " = " + property.Value);
+            }
+        }
+    }
+}
