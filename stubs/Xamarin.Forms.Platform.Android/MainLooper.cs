@@ -114,6 +114,12 @@ namespace Xamarin.Forms.Platform.Android
             Interlocked.Decrement(ref operations);
         }
 
+        // A new process of the app: handlers of the one before no longer count.
+        public void ForgetOperations()
+        {
+            Interlocked.Exchange(ref operations, 0);
+        }
+
         public override SynchronizationContext CreateCopy()
         {
             return this;

@@ -38,6 +38,14 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (sender, arguments) => dialogs.Add(ShownDialog.Alert(arguments)));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (sender, arguments) => dialogs.Add(ShownDialog.ActionSheet(arguments)));
+            // A new main page gets a new platform, as the activity's SetMainPage does: the modal pages over the old one go.
+            application.PropertyChanged += (sender, e) =>
+            {
+                while (e.PropertyName == nameof(Application.MainPage) && application.NavigationProxy.ModalStack.Count > 0)
+                {
+                    application.NavigationProxy.PopModalAsync();
+                }
+            };
         }
 
         public Application Application

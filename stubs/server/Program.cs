@@ -38,6 +38,35 @@ namespace AldaLin.Server
             var store = Store.Load(seedPath);
             app.UsePathBase("/api");
             app.UseRouting();
+            // Not an address of the app: a switch for tests, the smallest way to have the backend fail. POST
+            // /test/fail?status=503&count=2 makes the next 2 calls answer 503 (or the status given) with a plain body.
+            var failures = new Queue<int>();
+            app.Use(async (ctx, next) =>
+            {
+                if (ctx.Request.Path.Equals("/test/fail", StringComparison.OrdinalIgnoreCase))
+                {
+                    lock (failures)
+                    {
+                        for (var i = int.TryParse(ctx.Request.Query["count"], out var count) ? count : 1; i > 0; i--)
+                        {
+                            failures.Enqueue(int.Parse(ctx.Request.Query["status"]));
+                        }
+                    }
+                    return;
+                }
+                int status;
+                lock (failures)
+                {
+                    status = failures.Count > 0 ? failures.Dequeue() : 0;
+                }
+                if (status != 0)
+                {
+                    ctx.Response.StatusCode = status;
+                    await ctx.Response.WriteAsync("Down for maintenance");
+                    return;
+                }
+                await next();
+            });
             app.Use(async (ctx, next) =>
             {
                 var path = ctx.Request.Path.Value ?? "";
@@ -59,7 +88,7 @@ namespace AldaLin.Server
             return app;
         }
 
-        static readonly string[] Anonymous = { "/loginRequest/mclogin", "/loginRequest/token", "/user/sendResetPwdLink" };
+        static readonly string[] Anonymous = { "/loginRequest/mclogin", "/loginRequest/token", "/user/sendResetPwdLink", "/test/changeVisit" };
 
         static Person Who(HttpContext ctx) => (Person)ctx.Items["who"];
 
@@ -317,6 +346,20 @@ namespace AldaLin.Server
                 var lines = new List<string> { visit.LabRequestName, visit.Start.ToLocalTime().ToString("dd MMM, yyyy") + " - " + visit.ProjectScopeDescription };
                 lines.AddRange(visit.Agenda.Select(a => s.AgendaTime(visit, a.AtMinutes) + "-" + s.AgendaTime(visit, a.AtMinutes + a.Minutes) + "  " + a.Heading));
                 return Results.Json(Ok(new { agenda_id = (agendaId ?? visit.Agenda.FirstOrDefault()?.AgendaId.ToString()), fileData = Convert.ToBase64String(Pdf(lines)) }));
+            });
+
+            // Not an address of the app: a loopback route for tests, the smallest change of a visit on the backend. The
+            // host takes the agenda's PDF off the visit (the app's card still offers a file that is no longer there)
+            // and, given startInMinutes, moves its start to that many minutes from now.
+            app.MapPost("/test/changeVisit", (string labRequestId, int? startInMinutes) =>
+            {
+                var visit = s.VisitList.FirstOrDefault(v => v.LabRequestId == labRequestId);
+                if (visit != null)
+                {
+                    visit.AgendaFile = null;
+                    visit.Start = startInMinutes.HasValue ? DateTimeOffset.Now.AddMinutes(startInMinutes.Value) : visit.Start;
+                }
+                return Results.Json(visit == null ? Fail("Visit not found", 404) : Ok(null, "Visit changed"));
             });
         }
 

@@ -47,10 +47,13 @@ namespace AldaLin.Tests
             return AldaLin.Server.StandInServer.StartAsync("http://127.0.0.1:0");
         }
 
-        // What a new process of the app would find: nothing stored, no singletons, the network up.
+        // What a new process of the app would find: nothing stored, no singletons, the network up, nothing
+        // handed to other apps yet.
         static void NewProcess()
         {
             SecureStorage.RemoveAll();
+            Platform.Opened.Clear();
+            Android.AndroidDevice.Opened.Clear();
             Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             SimpleIoc.Default.Reset();
             Reset(typeof(App), "_locator");

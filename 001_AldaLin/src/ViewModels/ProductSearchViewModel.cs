@@ -511,7 +511,7 @@ namespace AldaLin.ViewModels
 
 			View.ProductscrollUp();
 			ShowProductFilter = false;
-			ObservableCollection<ProductsModel> productlist = ProductsList;
+			ObservableCollection<ProductsModel> productlist = PreviousproductsList;
 			FilterTypeList = new ObservableCollection<FilterType>(Beforefilter);
 			ObservableCollection<ProductsModel> filterproductlist = new ObservableCollection<ProductsModel>();
 
@@ -560,7 +560,7 @@ namespace AldaLin.ViewModels
 			{
                 if (filterproductlist != null && filterproductlist.Count > 0)
                 {
-                    ProductsList = new ObservableCollection<ProductsModel>(filterproductlist);
+                    ProductsList = new ObservableCollection<ProductsModel>(filterproductlist.Distinct());
                     NoRecords = false;
                 }
                 else

@@ -111,7 +111,7 @@ namespace AldaLin.ViewModels
             {
                 var gtin = Result.Text.Split(Convert.ToChar(((char)29)))
                                                 .Where(r => r.StartsWith("01")).FirstOrDefault();
-                string GTINCode = gtin?.Length > 16 ? gtin.Substring(2, 16) : "";
+                string GTINCode = gtin?.Length >= 16 ? gtin.Substring(2, 14) : "";
                 if (!String.IsNullOrEmpty(GTINCode))
                 {
                     if (!AldaLinApplicationContext.Instance.hasNavigatedFromLandingPage)

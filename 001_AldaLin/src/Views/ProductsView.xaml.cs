@@ -26,6 +26,9 @@ namespace AldaLin.Views
             favouritesListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             FavouritesCollection.ItemTemplate = new DataTemplate(LoadDataTemplateFlexxx);
             BindableLayout.SetItemTemplate(filterRibbon, CreateFilterItemTemplate());
+            RecommendedproductListView.Effects.Add(Effect.Resolve("AldaLin.ListViewHighlightEffect"));
+            interestListView.Effects.Add(Effect.Resolve("AldaLin.ListViewHighlightEffect"));
+            favouritesListView.Effects.Add(Effect.Resolve("AldaLin.ListViewHighlightEffect"));
             productsViewModel = App.Locator.Products;
             BindingContext = productsViewModel;
             productsViewModel.Attach(this);       

@@ -61,6 +61,7 @@ namespace Phone
         public TActivity Launch<TActivity>() where TActivity : Activity, new()
         {
             activityType = typeof(TActivity);
+            looper.ForgetOperations();
             return (TActivity)Start();
         }
 
@@ -206,10 +207,16 @@ namespace Phone
             var screen = new Screen(renderer);
             if (renderer.PresentedFlyoutPage == null)
             {
-                var toolbarItem = Screen.ToolbarItems(renderer.CurrentPage).FirstOrDefault(t => t.Text == target || Screen.NameOf(t) == target);
+                var toolbarItem = Screen.ToolbarItems(renderer.CurrentPage).FirstOrDefault(t => t.Text == target || Screen.NameOf(t) == target || IsIcon(Screen.ToolbarName(t), target));
                 if (toolbarItem != null)
                 {
                     ((IMenuItemController)toolbarItem).Activate();
+                    return "";
+                }
+                // The navigation bar's up arrow ("Navigate up" to Android) pops the page, as AppCompat's toolbar does.
+                if (target == "Navigate up" && renderer.CurrentPage?.Parent is NavigationPage navigationPage && navigationPage.StackDepth > 1)
+                {
+                    navigationPage.PopAsync();
                     return "";
                 }
             }
@@ -269,7 +276,23 @@ namespace Phone
                     }
                 }
             }
+            // Nothing at the element takes the tap itself: the finger touches what lies on top at its place.
+            var hit = screen.HitTest(element);
+            if (hit != null)
+            {
+                foreach (var tap in hit.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired <= 1))
+                {
+                    tap.SendTapped(hit);
+                }
+                return "";
+            }
             return "Nothing happens on tapping \"" + target + "\".";
+        }
+
+        // A toolbar icon is named by its file, with or without the extension, in any case.
+        static bool IsIcon(string icon, string target)
+        {
+            return string.Equals(icon, target, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileNameWithoutExtension(icon), target, StringComparison.OrdinalIgnoreCase);
         }
 
         static void TapRow(ListRow row)

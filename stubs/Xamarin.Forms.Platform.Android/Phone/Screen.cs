@@ -33,7 +33,7 @@ namespace Phone
                 return "(no page)";
             }
             lines.Add("Page: " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\""));
-            var toolbar = ToolbarItems(page).Select(t => "[" + t.Text + "]").ToList();
+            var toolbar = ToolbarItems(page).Select(t => "[" + ToolbarName(t) + "]").ToList();
             if (toolbar.Count > 0)
             {
                 lines.Add("Toolbar: " + string.Join(" ", toolbar));
@@ -225,6 +225,12 @@ namespace Phone
             return page.ToolbarItems;
         }
 
+        // A toolbar item shows its text, or without text its icon, named by the icon's file.
+        public static string ToolbarName(ToolbarItem item)
+        {
+            return string.IsNullOrEmpty(item.Text) && item.IconImageSource != null ? ImageName(item.IconImageSource) : item.Text;
+        }
+
         // The visible elements a touch can reach now: the open flyout menu if there is one, else the page on top.
         public IEnumerable<Element> Touchable()
         {
@@ -235,6 +241,41 @@ namespace Phone
                 return Enumerable.Empty<Element>();
             }
             return new Element[] { page }.Concat(renderer.Descendants(page, true));
+        }
+
+        // The top-most (last laid out) enabled view with a tap whose laid-out bounds hold the element's centre.
+        public View HitTest(Element element)
+        {
+            var bounds = Bounds(element);
+            if (bounds == null)
+            {
+                return null;
+            }
+            var centre = bounds.Value.Center;
+            return Touchable().OfType<View>()
+                .Where(v => v.IsEnabled && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired <= 1))
+                .LastOrDefault(v => Bounds(v)?.Contains(centre) == true);
+        }
+
+        // Where a view lies on the page, from its layout and its parents' (scrolled) layouts; null for one that
+        // is not laid out on the page itself (in a list's row).
+        static Rectangle? Bounds(Element element)
+        {
+            if (!(element is VisualElement visualElement) || visualElement.Width <= 0 || visualElement.Height <= 0)
+            {
+                return null;
+            }
+            var bounds = visualElement.Bounds;
+            for (var parent = element.Parent; !(parent is Page); parent = parent.Parent)
+            {
+                if (!(parent is VisualElement parentElement) || parent is ListView || parent is ItemsView)
+                {
+                    return null;
+                }
+                bounds.X += parentElement.X - (parent is ScrollView scrollView ? scrollView.ScrollX : 0);
+                bounds.Y += parentElement.Y - (parent is ScrollView scrolled ? scrolled.ScrollY : 0);
+            }
+            return bounds;
         }
 
         // The first visible element that shows the text or has the x:Name (exactly, else ignoring case).
@@ -265,6 +306,11 @@ namespace Phone
                     if (button.Text != null)
                     {
                         yield return button.Text.Trim();
+                    }
+                    else if (button.ImageSource != null)
+                    {
+                        // A button without text is named by its image, as the screen shows it.
+                        yield return ImageName(button.ImageSource);
                     }
                     break;
                 case TextCell textCell:

@@ -21,6 +21,7 @@ namespace AldaLin.Views.MasterDetailMenu
         public MasterPage()
         {
             InitializeComponent();
+            lstMenu.Effects.Add(Effect.Resolve("AldaLin.ListViewHighlightEffect"));
             this.masterViewModel = App.Locator.Menu;
             this.BindingContext = masterViewModel;
             this.masterViewModel.GetMenu();

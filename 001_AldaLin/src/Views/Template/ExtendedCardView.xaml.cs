@@ -157,7 +157,7 @@ namespace AldaLin.Views.Template
             bindedData.Videos[bindedData.Videos.Count - 1].Picture = "checked.png";
             if (!bindedData.IsPrevistCheckCompleted)
             {
-                await cardViewService.ChangePreVisitStatus(bindedData.LabRequestId);
+                bindedData.IsPrevistCheckCompleted = await cardViewService.ChangePreVisitStatus(bindedData.LabRequestId);
             }
 
 
