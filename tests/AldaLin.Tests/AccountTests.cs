@@ -252,6 +252,24 @@ namespace AldaLin.Tests
             Assert.Equal(valid, Validate(behavior, text, () => behavior.IsValid));
         }
 
+        // A field cleared to no text at all (as a binding resets it) turns invalid, like an empty one.
+        [Fact]
+        public void ClearedFieldIsInvalid()
+        {
+            var password = new PasswordValidationBehavior();
+            var email = new EmailValidatorBehavior();
+            foreach (var (behavior, text, isValid) in new (Behavior, string, System.Func<bool>)[] { (password, PhoneApp.MariaPassword, () => password.IsValid), (email, PhoneApp.Maria, () => email.IsValid) })
+            {
+                var entry = new ExtendedEntry();
+                entry.Behaviors.Add(behavior);
+                entry.Text = text;
+                Assert.True(isValid());
+                entry.Text = null;
+                Assert.False(isValid());
+                Assert.Equal(Color.Red, entry.TextColor);
+            }
+        }
+
         // The behavior attached to an entry as the XAML attaches it; the entry's text colour follows the rule.
         static bool Validate(Behavior behavior, string text, System.Func<bool> isValid)
         {

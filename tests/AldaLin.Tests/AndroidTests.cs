@@ -1,6 +1,10 @@
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
+using AldaLin.Droid.Renderers;
+using Android.Content;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace AldaLin.Tests
@@ -23,6 +27,35 @@ namespace AldaLin.Tests
                 Assert.Equal("Refreshment Break: Your refreshment break has begun and ends by " + start.AddMinutes(140).ToString("hh:mm tt") +
                     ". Refreshments are available at the Cafeteria.", app.Run("clock +120", "notifications"));
             }
+        }
+
+        // A renderer told that its entry is gone, as when its page is torn down, takes it.
+        [Fact]
+        public void EntryRenderersTakeTheirEntryGoing()
+        {
+            using (var app = PhoneApp.Start())
+            {
+                new ExtendedEntryProbe(app.Handset.Activity).EntryGone();
+                new SearchExtendedEntryProbe(app.Handset.Activity).EntryGone();
+            }
+        }
+
+        class ExtendedEntryProbe : ExtendedEntryRenderer
+        {
+            public ExtendedEntryProbe(Context context) : base(context)
+            {
+            }
+
+            public void EntryGone() => OnElementChanged(new ElementChangedEventArgs<Entry>(null, null));
+        }
+
+        class SearchExtendedEntryProbe : SearchExtendedEntryRenderer
+        {
+            public SearchExtendedEntryProbe(Context context) : base(context)
+            {
+            }
+
+            public void EntryGone() => OnElementChanged(new ElementChangedEventArgs<Entry>(null, null));
         }
 
         [Fact]

@@ -81,6 +81,37 @@ namespace AldaLin.Tests
             }
         }
 
+        // Sorting a search shown over several pages reloads its first page in the new order; paging goes on from there.
+        [Fact]
+        public void SortingASearchReloadsItsFirstPage()
+        {
+            using (var app = StartOnExpertFinder())
+            {
+                app.Run("type EntryControl lab", "enter", "scroll expertListView 3000", "scroll expertListView 4000");
+                var descending = Rows(app.Run("tap Sort by", "tap Descending", "screen"));
+                Assert.Equal(15, descending.Length);
+                Assert.Equal("Rosa Bianchi", descending[0]);
+                var rows = Rows(app.Run("scroll expertListView 3000", "scroll expertListView 4000", "screen"));
+                Assert.Equal(18, rows.Distinct().Count());
+                Assert.Equal(18, rows.Length);
+            }
+        }
+
+        [Theory]
+        [InlineData("Descending")]
+        [InlineData("Ascending")]
+        public void SortWhenTheServerFailsShowsItsAlertAndNoExperts(string sort)
+        {
+            using (var app = StartOnExpertFinder())
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                client.PostAsync(app.ApiUrl + "test/fail?status=503", null).GetAwaiter().GetResult();
+                Assert.Contains("-- Alert --", app.Run("tap Sort by", "tap " + sort, "screen"));
+                Assert.Empty(Rows(app.Run("tap Ok", "screen")));
+                Assert.False(AldaLin.App.Locator.Experts.IndicatorIsVisible);
+            }
+        }
+
         [Fact]
         public void PicturesLoadAfterTheList()
         {

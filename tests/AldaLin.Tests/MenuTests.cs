@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AldaLin.AppServices;
 using AldaLin.DataLayer.Services;
 using AldaLin.Models;
@@ -55,7 +56,7 @@ namespace AldaLin.Tests
                 Assert.StartsWith("Page: HomePage", home);
                 Assert.DoesNotContain("-- Menu --", home);
 
-                // The hardware back key is consumed: the app stays on home.
+                // The hardware back key is consumed on the first page: the app stays on home.
                 var back = app.Run("back", "back", "back");
                 Assert.DoesNotContain("The app closed", back);
                 Assert.StartsWith("Page: HomePage", app.Screen());
@@ -104,9 +105,18 @@ namespace AldaLin.Tests
         {
             using (var app = PhoneApp.Start())
             {
-                app.Login(PhoneApp.Maria, PhoneApp.MariaPassword);
-                var alert = app.Run("menu", "offline", "pick " + Picture(new byte[] { 1, 2, 3 }), "tap imgProfilePic", "tap Open Camera", "screen");
-                Assert.Contains("Error Uploading Photo", alert);
+                try
+                {
+                    app.Login(PhoneApp.Maria, PhoneApp.MariaPassword);
+                    var alert = app.Run("menu", "offline", "pick " + Picture(new byte[] { 1, 2, 3 }), "tap imgProfilePic", "tap Open Camera", "screen");
+                    Assert.Contains("Error Uploading Photo", alert);
+                }
+                finally
+                {
+                    // Back online on this app's own thread: the next test's start would otherwise bring the network
+                    // back under the test runner, into the pages that this app leaves behind.
+                    app.Run("online");
+                }
             }
         }
 
@@ -192,6 +202,43 @@ namespace AldaLin.Tests
                 var online = app.Run("online", "screen");
                 Assert.DoesNotContain("Oops! No Internet", online);
                 Assert.Contains("- Anna Berg |", online);
+            }
+        }
+
+        // The pages that the refresh on reconnecting reloads subscribe once, however often they appear again.
+        [Fact]
+        public void PagesShownAgainSubscribeToTheRefreshOnce()
+        {
+            using (var app = PhoneApp.Start())
+            {
+                app.Login(PhoneApp.Maria, PhoneApp.MariaPassword);
+                var detail = (NavigationPage)Shell().Detail;
+                app.Run("tap Skip", "tap Products", "tap scan", "tap Navigate up", "tap scan", "tap Navigate up");
+                Assert.Equal(1, RefreshSubscriptions(detail.CurrentPage));
+                app.Run("tap Navigate up", "tap Products", "tap Navigate up");
+                Assert.Equal(1, RefreshSubscriptions(detail.CurrentPage));
+            }
+        }
+
+        static int RefreshSubscriptions(Page page)
+        {
+            var center = MessagingCenter.Instance;
+            var all = (System.Collections.IDictionary)center.GetType().GetField("_subscriptions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(center);
+            return all.Keys.Cast<object>().Where(key => (string)key.GetType().GetProperty("Item1").GetValue(key) == "RefreshMainPage")
+                .SelectMany(key => ((System.Collections.IEnumerable)all[key]).Cast<object>())
+                .Count(s => ((WeakReference)s.GetType().GetProperty("Subscriber").GetValue(s)).Target == page);
+        }
+
+        [Fact]
+        public void BackPopsTheDetailsPagesAndStaysOnTheFirst()
+        {
+            using (var app = PhoneApp.Start())
+            {
+                app.Login(PhoneApp.Maria, PhoneApp.MariaPassword);
+                // The first back puts away the keyboard left up by the sign-in.
+                Assert.StartsWith("Page: ProductsView", app.Run("tap Skip", "back", "tap Products", "screen"));
+                Assert.StartsWith("Page: HomePage", app.Run("back", "screen"));
+                Assert.StartsWith("Page: HomePage", app.Run("back", "screen"));
             }
         }
     }

@@ -131,6 +131,21 @@ namespace AldaLin.Tests
         }
 
         [Fact]
+        public void FilterWithNoProductsSaysNoProductsAndClearingItShowsAllAgain()
+        {
+            using (var app = StartOnProducts())
+            {
+                var none = app.Run("tap Filter", "tap Industrial", "tap Technology", "tap Pipetting", "tap Apply", "screen");
+                Assert.Empty(Rows(none));
+                Assert.Contains("No Products", none);
+
+                var all = app.Run("tap Filter", "tap Clear All", "tap Apply", "screen");
+                Assert.Equal(12, Rows(all).Length);
+                Assert.DoesNotContain("No Products", all);
+            }
+        }
+
+        [Fact]
         public void FilterCancelRestoresThePreviousChoiceAndClearAllUnchecksEverything()
         {
             using (var app = StartOnProducts())
@@ -243,6 +258,8 @@ namespace AldaLin.Tests
         [InlineData("Compact pure water dispenser", "Tap to learn more", "Ask the lab team for the datasheet")]
         [InlineData("Counting slides", "Tap to learn more", "Not avialble")]
         [InlineData("Counting slides", "Video_unclick.png", "Video is not available")]
+        [InlineData("Eight channel pipette", "Tap to learn more", "datasheets/pipette-pro-8.pdf")]
+        [InlineData("Eight channel pipette", "Video_unclick.png", "videos/pipette-pro-8")]
         public void LearnMoreAndVideoSayWhatTheyCannotOpen(string product, string button, string message)
         {
             using (var app = StartOnProducts())

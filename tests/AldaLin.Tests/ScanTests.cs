@@ -1,3 +1,4 @@
+using System.Net.Http;
 using Xunit;
 
 namespace AldaLin.Tests
@@ -28,6 +29,9 @@ namespace AldaLin.Tests
                 Assert.StartsWith("Page: ProductDetailPage", detail);
                 Assert.Contains("Electronic single channel pipette", detail);
                 Assert.Equal(new[] { "PP-0808", "TR-0200" }, ProductTests.Rows(detail));
+                Assert.False(App.Locator.ScanView.IsScanning);
+                app.Run("tap Navigate up");
+                Assert.True(App.Locator.ScanView.IsScanning);
             }
         }
 
@@ -43,6 +47,18 @@ namespace AldaLin.Tests
                 Assert.Contains("Toast: Invalid Code", app.Run("scan QR_CODE 0104012345000030", "screen"));
                 Assert.Contains("Toast: Invalid Code", app.Run("scan DATA_MATRIX 0104012345000031", "screen"));
                 Assert.StartsWith("Page: ProductDetailPage", app.Run("scan DATA_MATRIX 0104012345000016", "screen"));
+            }
+        }
+
+        [Fact]
+        public void AfterTheServerFailsAScanTheScannerReadsAgain()
+        {
+            using (var app = StartOnScanner())
+            using (var client = new HttpClient())
+            {
+                client.PostAsync(app.ApiUrl + "test/fail?status=503", null).GetAwaiter().GetResult();
+                Assert.Contains("-- Alert --", app.Run("scan DATA_MATRIX 0104012345000030", "screen"));
+                Assert.StartsWith("Page: ProductDetailPage", app.Run("tap Ok", "scan DATA_MATRIX 0104012345000030", "screen"));
             }
         }
 

@@ -68,6 +68,18 @@ namespace AldaLin.Tests
         }
 
         [Fact]
+        public void SearchBarSendsTheWholeTextToTheServer()
+        {
+            using (var app = PhoneApp.Start())
+            using (ProductTests.UseServerWithSeed(seed => seed["products"].AsArray().Add(Product("RD-0001", "R&D starter kit"))))
+            {
+                app.Login(PhoneApp.Maria, PhoneApp.MariaPassword);
+                var found = Bar(app.Run("tap Skip", "tap Search", "type SearchEntry R&D", "screen"));
+                Assert.Equal(new[] { "RD-0001" }, found.Split(Environment.NewLine).Where(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^[A-Z]{2}-\\d{4}$")));
+            }
+        }
+
+        [Fact]
         public void SearchBarResultOpensItsDetail()
         {
             using (var app = StartOnHome())
@@ -105,7 +117,13 @@ namespace AldaLin.Tests
                 Assert.Equal(results.Reverse(), Rows(app.Run("tap crossMark", "screen")));
                 Assert.DoesNotContain("crossMark", app.Screen());
 
+                app.Run("tap Filter", "tap Research", "tap Apply", "tap Sort by", "tap Ascending");
+                Assert.Equal(results, Rows(app.Run("tap crossMark", "screen")));
+
                 Assert.Contains("No Products", app.Run("tap Search", "type SearchEntry xyzzy", "enter", "screen"));
+                var none = app.Run("tap Filter", "tap Apply", "screen");
+                Assert.Empty(Rows(none));
+                Assert.Contains("No Products", none);
             }
         }
 
@@ -124,6 +142,22 @@ namespace AldaLin.Tests
                 var screen = app.Run("tap Apply", "screen");
                 Assert.Equal(expected, string.Join(" ", Rows(screen)));
                 Assert.Equal(expected == "", screen.Contains("No Products"));
+            }
+        }
+
+        [Fact]
+        public void SearchPageFilterOpensWhenTheServerHasNoSegmentsOrTechnologies()
+        {
+            using (var app = PhoneApp.Start())
+            using (ProductTests.UseServerWithSeed(seed =>
+            {
+                seed["segments"] = new JsonArray();
+                seed["technologies"] = new JsonArray();
+            }))
+            {
+                app.Login(PhoneApp.Maria, PhoneApp.MariaPassword);
+                Assert.Contains("[Apply]", app.Run("tap Skip", "tap Search", "type SearchEntry pip", "enter", "tap Filter", "screen"));
+                Assert.Equal(3, Rows(app.Run("tap Apply", "screen")).Length);
             }
         }
 
@@ -148,10 +182,10 @@ namespace AldaLin.Tests
             return new ProductsModel { product = new Product { catalogueNo = catalogueNo, Description = description, keyword1 = keyword, keyword2 = "", keyword3 = "" } };
         }
 
-        // A search sharing the saved three-letter prefix (in any case) filters the cached list with the whole text;
-        // another prefix asks the server and saves the new prefix; a text too short to compare finds nothing.
+        // A search starting with the saved text of the last fetch (in any case) filters the cached list with the whole
+        // text; another text, shorter or of one or two letters too, asks the server and is saved.
         [Fact]
-        public void SearchesSharingTheFirstThreeLettersFilterTheCachedList()
+        public void SearchesStartingWithTheLastFetchedTextFilterTheCachedList()
         {
             using (var app = StartOnHome())
             {
@@ -163,10 +197,11 @@ namespace AldaLin.Tests
                 Assert.Equal(new[] { "X-1", "X-2" }, search("PIPette").Select(p => p.product.catalogueNo));
                 Assert.Empty(search("pipx"));
 
-                Assert.Equal(new[] { "TR-0200" }, search("tips").Select(p => p.product.catalogueNo));
-                Assert.Equal("tip", context.previousProductSearchvalue);
-                Assert.Equal(new[] { "TR-0200" }, context.SearchedProductList.Select(p => p.product.catalogueNo));
-                Assert.Null(search("ti"));
+                Assert.Equal(new[] { "TR-0200", "SC-0022" }, search("sterile").Select(p => p.product.catalogueNo));
+                Assert.Equal("sterile", context.previousProductSearchvalue);
+                Assert.Equal(new[] { "TR-0200", "SC-0022" }, context.SearchedProductList.Select(p => p.product.catalogueNo));
+                Assert.Equal(new[] { "AP-2000", "TR-0200", "SC-0022" }, search("ste").Select(p => p.product.catalogueNo));
+                Assert.Equal(new[] { "PP-0808", "TR-0200", "CV-0011" }, search("ti").Select(p => p.product.catalogueNo));
             }
         }
     }

@@ -4,12 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Threading.Tasks;
 using AldaLin.AppServices;
 using AldaLin.DataLayer.Mapper;
+using AldaLin.DataLayer.RequestProviders;
 using AldaLin.DataLayer.ServiceModels;
 using AldaLin.Interfaces;
 using AldaLin.Models;
 using SiteMandatory = AldaLin.DataLayer.ServiceModels.SiteMandatory;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -116,9 +120,9 @@ namespace AldaLin.Tests
             using (var app = PhoneApp.Start())
             {
                 app.Login(PhoneApp.Maria, PhoneApp.MariaPassword);
-                Assert.Equal("geo:0,0?q=" + Address, Opened(app, "tap Skip", "tap Directions"));
+                Assert.Equal("geo:0,0?q=" + Uri.EscapeDataString(Address), Opened(app, "tap Skip", "tap Directions"));
                 app.Run("tap Check In", "tap Continue", "tap My Visits");
-                Assert.Equal("geo:0,0?q=" + Address, Opened(app, "tap Directions", "clock +30000"));
+                Assert.Equal("geo:0,0?q=" + Uri.EscapeDataString(Address), Opened(app, "tap Directions", "clock +30000"));
                 Assert.Empty(Android.AndroidDevice.Notifications);
             }
         }
@@ -217,11 +221,16 @@ namespace AldaLin.Tests
             }
         }
 
+        const string NoParticipant = "(no participant)";
+        const string NullParticipant = "(null participant)";
+
         [Theory]
         [InlineData("Checked-IN", true)]
         [InlineData("checked-in", true)]
         [InlineData("Checked-Out", false)]
         [InlineData(null, false)]
+        [InlineData(NoParticipant, false)]
+        [InlineData(NullParticipant, false)]
         public void MapperMakesTheCardFromTheVisit(string status, bool checkedIn)
         {
             var start = new DateTimeOffset(2026, 3, 5, 14, 30, 0, TimeSpan.Zero);
@@ -236,7 +245,8 @@ namespace AldaLin.Tests
                     new AldalinVideoRepList { VideoId = "v1", Type = "Pre-Requisite", Mandatory = "No", VedioUrl = "u1" },
                     new AldalinVideoRepList { VideoId = "v2", Type = "Safety", Mandatory = "Yes", VedioUrl = "u2", VideoStatus = "Complete" }
                 },
-                AldalinReqPartList = new List<AldalinReqPartList> { new AldalinReqPartList { PartcipantRecId = "P1", Status = status } },
+                AldalinReqPartList = status == NoParticipant ? new List<AldalinReqPartList>()
+                    : new List<AldalinReqPartList> { status == NullParticipant ? null : new AldalinReqPartList { PartcipantRecId = "P1", Status = status } },
                 AgendaList = new List<AgendaList> { new AgendaList { StartTime = "14:30", EndTime = "09:05" } }
             };
 
@@ -251,6 +261,29 @@ namespace AldaLin.Tests
             Assert.Equal(start.LocalDateTime, card.AddressInfo.FullDateTime);
             Assert.Equal("05 Mar, 2026", card.AgendaList[0].DateToDisplay);
             Assert.Equal("2:30 PM - 9:05 AM", card.AgendaList[0].TimeToDisplay);
+        }
+
+        // An answer's dates come in the configured day-month-year form.
+        [Fact]
+        public void AnswersReadTheirDatesInTheConfiguredForm()
+        {
+            using (var app = PhoneApp.Start())
+            {
+                var server = WebApplication.Create();
+                server.Urls.Add("http://127.0.0.1:0");
+                server.MapGet("/visit", () => Results.Text("{\"status\":true,\"data\":{\"requestStartDate\":\"25-12-2026 10:30:00\"},\"message\":\"Success\",\"statusCode\":200}", "application/json"));
+                server.StartAsync().GetAwaiter().GetResult();
+                try
+                {
+                    var answer = Task.Run(() => new RequestProvider().Get<AddressInfoModel>(server.Urls.First() + "/visit"));
+                    Assert.True(answer.Wait(TimeSpan.FromSeconds(20)));
+                    Assert.Equal(new DateTime(2026, 12, 25, 10, 30, 0), answer.Result.RequestStartDate);
+                }
+                finally
+                {
+                    server.StopAsync().GetAwaiter().GetResult();
+                }
+            }
         }
 
         // Breaks fall every two hours after the start: three for a visit ending on another day or lasting more than

@@ -89,11 +89,11 @@ namespace AldaLin.AppServices
                     else
                     {
 
-                        // Only the first three characters of the new text are compared,
-                        // case-insensitively, with the saved prefix. A match filters the cached
-                        // list locally and makes no service call. For example, after "pip" loads
+                        // The new text is compared, case-insensitively, with the saved text of
+                        // the last fetch. A new text that starts with it filters the cached list
+                        // locally and makes no service call. For example, after "pip" loads
                         // from the service, "pipette" filters that cache.
-                        if (previousProductSearchvalue.ToLower() == (searchProductText.Substring(0, 3)).ToLower())
+                        if (searchProductText.StartsWith(previousProductSearchvalue, StringComparison.OrdinalIgnoreCase))
                         {
                             if (SearchedProductList != null && SearchedProductList.Count != 0)
                             {
@@ -111,8 +111,8 @@ namespace AldaLin.AppServices
                             else
                             {
                                 // A null or empty cache is returned as it is and is not fetched
-                                // again. The saved prefix still matches, so later searches with
-                                // the same prefix also get this empty result.
+                                // again. The saved text still matches, so later searches that
+                                // start with it also get this empty result.
                                 return SearchedProductList;
                             }
 
@@ -120,16 +120,9 @@ namespace AldaLin.AppServices
                         }
                         else
                         {
-                            // Only the first three characters are saved as the prefix, so longer
-                            // searches that share them reuse the list fetched here.
-                            if (searchProductText.Length >= 3)
-                            {
-                                previousProductSearchvalue = searchProductText.Substring(0, 3);
-                            }
-                            else
-                            {
-                                previousProductSearchvalue = searchProductText;
-                            }
+                            // The fetched text is saved, so longer searches that start with it
+                            // reuse the list fetched here.
+                            previousProductSearchvalue = searchProductText;
 
                             return await GetProductListAsync(searchProductText);
                         }
@@ -138,14 +131,7 @@ namespace AldaLin.AppServices
                 }
                 else
                 {
-                    if (searchProductText.Length >= 3)
-                    {
-                        previousProductSearchvalue = searchProductText.Substring(0, 3);
-                    }
-                    else
-                    {
-                        previousProductSearchvalue = searchProductText;
-                    }
+                    previousProductSearchvalue = searchProductText;
 
                     return await GetProductListAsync(searchProductText);
                 }
@@ -166,7 +152,7 @@ namespace AldaLin.AppServices
             var products = await productsService.GetProducts(searchProductText);
 
             // The cache is overwritten on every fetch. GetSearchedProductAsync later filters this
-            // list when the next search shares the saved prefix.
+            // list when the next search starts with the saved text.
             SearchedProductList = products;
             return products;
         }

@@ -33,7 +33,7 @@ namespace AldaLin.Behaviors
 
         void HandleTextChanged(object sender, TextChangedEventArgs e)
         {
-            IsValid = Regex.IsMatch(e.NewTextValue, emailRegex, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
+            IsValid = Regex.IsMatch(e.NewTextValue ?? string.Empty, emailRegex, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
             ((Entry)sender).TextColor = !IsValid ? Color.Red : Color.FromHex("0f69af");
         }
 

@@ -124,6 +124,10 @@ namespace AldaLin.Behaviors
             var matchNonAlphanumeric = new Regex(@"^(((0[1-9])|(1[0-2]))\/(\d{4})\-((0[1-9])|(1[0-2]))\/(\d{4}))$|^((Q[1-4])\,(\d{2}))$", RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
 
             var entry = (ExtendedEntry)sender;
+            if (entry.Text == null)
+            {
+                return;
+            }
 
             this.IsValid = matchNonAlphanumeric.IsMatch(entry.Text);
             entry.TextColor = this.IsValid ? Color.White : Color.Red;

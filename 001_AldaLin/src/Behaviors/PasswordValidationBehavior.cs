@@ -158,12 +158,13 @@ namespace AldaLin.Behaviors
         /// <param name="e">Event argument</param>
         private void HandleTextChanged(object sender, TextChangedEventArgs e)
         {
-            this.IsValid = Regex.IsMatch(e.NewTextValue, passwordRegex);
-            this.IsValidTenChar = Regex.IsMatch(e.NewTextValue, tendigitRegex);
-            this.IsValidCapital = Regex.IsMatch(e.NewTextValue, capitalRegex);
-            this.IsValidNum = Regex.IsMatch(e.NewTextValue, numberregex);
-            this.IsValidSpecial = Regex.IsMatch(e.NewTextValue, specialregex);
-            this.IsValidLower = Regex.IsMatch(e.NewTextValue, lowerregex);
+            var text = e.NewTextValue ?? string.Empty;
+            this.IsValid = Regex.IsMatch(text, passwordRegex);
+            this.IsValidTenChar = Regex.IsMatch(text, tendigitRegex);
+            this.IsValidCapital = Regex.IsMatch(text, capitalRegex);
+            this.IsValidNum = Regex.IsMatch(text, numberregex);
+            this.IsValidSpecial = Regex.IsMatch(text, specialregex);
+            this.IsValidLower = Regex.IsMatch(text, lowerregex);
 
             ((Entry)sender).TextColor = !this.IsValid ? Color.Red : Color.FromHex("0f69af");
         }

@@ -29,7 +29,7 @@ namespace AldaLin.Helper
 
                 foreach (var item in tuple)
                 {
-                    address = address + item.Item1 + "=" + item.Item2 + "&";
+                    address = address + item.Item1 + "=" + Uri.EscapeDataString(item.Item2 ?? string.Empty) + "&";
                 }
 
                 address = address.TrimEnd('&');

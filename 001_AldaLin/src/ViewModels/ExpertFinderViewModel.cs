@@ -236,11 +236,11 @@ namespace AldaLin.ViewModels
             List<ExpertModel> descOutput = new List<ExpertModel>();
             if (string.IsNullOrWhiteSpace(this.SearchExpertEntryText))
             {
-                descOutput = await this.expertService.GetExperts(page, PageSize, "userName desc", null);
+                descOutput = await this.expertService.GetExperts(page, PageSize, "userName desc", null) ?? new List<ExpertModel>();
             }
             else
             {
-                descOutput = this.Experts.OrderByDescending(o => o.userName).ToList();
+                descOutput = await this.expertService.GetExperts(page, PageSize, "userName desc", this.SearchExpertEntryText) ?? new List<ExpertModel>();
             }
             this.Experts = new ObservableCollection<ExpertModel>(descOutput);
             this.ShowSortBy = false;
@@ -263,11 +263,11 @@ namespace AldaLin.ViewModels
             List<ExpertModel> ascOutput = new List<ExpertModel>();
             if (string.IsNullOrWhiteSpace(this.SearchExpertEntryText))
             {
-                ascOutput = await this.expertService.GetExperts(page, PageSize, "userName ascending", null);
+                ascOutput = await this.expertService.GetExperts(page, PageSize, "userName ascending", null) ?? new List<ExpertModel>();
             }
             else
             {
-                ascOutput = this.Experts.OrderBy(o => o.userName).ToList();
+                ascOutput = await this.expertService.GetExperts(page, PageSize, "userName ascending", this.SearchExpertEntryText) ?? new List<ExpertModel>();
             }
             this.Experts = new ObservableCollection<ExpertModel>(ascOutput);
             this.ShowSortBy = false;

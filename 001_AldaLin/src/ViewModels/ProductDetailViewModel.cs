@@ -120,7 +120,7 @@ namespace AldaLin.ViewModels
 		{
 			if(!string.IsNullOrEmpty(ProductDetail.product.webSiteUrl))
 			{
-				if(Uri.IsWellFormedUriString(ProductDetail.product.webSiteUrl,UriKind.RelativeOrAbsolute))
+				if(Uri.IsWellFormedUriString(ProductDetail.product.webSiteUrl,UriKind.Absolute))
 				{
 					Device.OpenUri(new Uri(ProductDetail.product.webSiteUrl));
 					LearnMoreNavigated = true;
@@ -138,7 +138,7 @@ namespace AldaLin.ViewModels
 		{
 			if(!string.IsNullOrEmpty(ProductDetail.product.video))
 			{
-				if (Uri.IsWellFormedUriString(ProductDetail.product.video, UriKind.RelativeOrAbsolute))
+				if (Uri.IsWellFormedUriString(ProductDetail.product.video, UriKind.Absolute))
 				{
 					Device.OpenUri(new Uri(ProductDetail.product.video));
 					return;

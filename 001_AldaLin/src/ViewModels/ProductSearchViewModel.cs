@@ -554,7 +554,7 @@ namespace AldaLin.ViewModels
 			if (FilterTypeList.Count == 0)
 			{
 				ProductsList = new ObservableCollection<ProductsModel>(PreviousproductsList);
-                NoRecords = false;
+                NoRecords = PreviousproductsList.Count == 0;
 			}
 			else
 			{
@@ -605,8 +605,8 @@ namespace AldaLin.ViewModels
 		{
 			Device.BeginInvokeOnMainThread(() =>
 			{
-				Technologylist.ForEach(o => o.IsChecked = false);
-				Segmentlist.ForEach(o => o.IsChecked = false);
+				Technologylist?.ForEach(o => o.IsChecked = false);
+				Segmentlist?.ForEach(o => o.IsChecked = false);
 				if (Beforefilter != null)
 				{
 					Beforefilter.Clear();
@@ -623,8 +623,8 @@ namespace AldaLin.ViewModels
 			{
 				if (Beforefilter == null || Beforefilter.Count == 0)
 				{
-					Technologylist.ForEach(o => o.IsChecked = false);
-					Segmentlist.ForEach(o => o.IsChecked = false);
+					Technologylist?.ForEach(o => o.IsChecked = false);
+					Segmentlist?.ForEach(o => o.IsChecked = false);
 				}
 			});
 		}
@@ -844,6 +844,7 @@ namespace AldaLin.ViewModels
 			else
 			{
 				NoRecords = true;
+				PreviousproductsList = new ObservableCollection<ProductsModel>();
 
 				if (this.ProductsList != null)
 				{
@@ -898,7 +899,7 @@ namespace AldaLin.ViewModels
 			ShowIndicater();
 			var orderedList = ProductsList.OrderBy(o => o.product.Description).ToList();
 			ProductsList = new ObservableCollection<ProductsModel>(orderedList);
-			PreviousproductsList = ProductsList;
+			PreviousproductsList = FilterTypeList != null && FilterTypeList.Count > 0 ? new ObservableCollection<ProductsModel>(PreviousproductsList.OrderBy(o => o.product.Description)) : ProductsList;
 			ShowSortBy = false;
 			HideIndicater();
 		}
@@ -913,7 +914,7 @@ namespace AldaLin.ViewModels
 			ShowIndicater();
 			var orderedList = ProductsList.OrderByDescending(o => o.product.Description).ToList();
 			ProductsList = new ObservableCollection<ProductsModel>(orderedList);
-			PreviousproductsList = ProductsList;
+			PreviousproductsList = FilterTypeList != null && FilterTypeList.Count > 0 ? new ObservableCollection<ProductsModel>(PreviousproductsList.OrderByDescending(o => o.product.Description)) : ProductsList;
 			ShowSortBy = false;
 			HideIndicater();
 		}

@@ -917,6 +917,7 @@ namespace AldaLin.ViewModels
                 if(AldaLinApplicationContext.Instance.Products != null && AldaLinApplicationContext.Instance.Products.Count != 0)
                 {
                     ProductsList = new ObservableCollection<ProductsModel>(AldaLinApplicationContext.Instance.Products);
+                    NoRecords = false;
                 }
                 ShowFilterSelectedItem = false;
             }
@@ -946,7 +947,13 @@ namespace AldaLin.ViewModels
                 {
                     ProductSortByDescending();
                 }
-
+                NoRecords = false;
+            }
+            else
+            {
+                ProductsList = new ObservableCollection<ProductsModel>();
+                NoRecords = true;
+                NoRecordProductOrRecommendedMessage = "No Products";
             }
             HideIndicater();
             

@@ -138,6 +138,11 @@ namespace AldaLin.ViewModels
                                 NavigateProductDetail();
                             }
                         }
+                        else
+                        {
+                            IsAnalyzing = true;
+                            IsVisible = true;
+                        }
                     }
                     else
                     {
@@ -168,7 +173,7 @@ namespace AldaLin.ViewModels
         private async void ToBrowser(string barcode)
         {
             string Barcode = Result.Text.Trim(Convert.ToChar(((char)29)));
-            await Launcher.OpenAsync(new Uri("https://www.scan-portal.example/INTL/en/ScanNow?barcode=" + Barcode));
+            await Launcher.OpenAsync(new Uri("https://www.scan-portal.example/INTL/en/ScanNow?barcode=" + Uri.EscapeDataString(Barcode)));
             IsAnalyzing = true;
             IsVisible = true;
         }

@@ -37,6 +37,7 @@ namespace AldaLin.Views
                 homePageViewModel.ShowIndicater();
                 homePageViewModel.ExpertTile = UserContext.Instance.GetIsExpert();
 
+                MessagingCenter.Unsubscribe<BaseViewModel>(this, "RefreshMainPage");
                 MessagingCenter.Subscribe<BaseViewModel>(this, "RefreshMainPage", async sender =>
                 {
                     await InitializeView();

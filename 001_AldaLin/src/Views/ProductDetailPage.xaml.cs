@@ -56,12 +56,14 @@ namespace AldaLin.Views
                 {
                     BindingContext = null;
                     Content = null;
+                    MessagingCenter.Unsubscribe<BaseViewModel>(this, "RefreshMainPage");
                 }
             }
             else
             {
                 BindingContext = null;
                 Content = null;
+                MessagingCenter.Unsubscribe<BaseViewModel>(this, "RefreshMainPage");
             }
             AldaLinApplicationContext.Instance.IsNavigatedtoPDP = false;
             base.OnDisappearing();

@@ -28,6 +28,7 @@ namespace AldaLin.Views
             base.OnAppearing();
             if (!AldaLinApplicationContext.Instance.AppResumed)
             {
+                MessagingCenter.Unsubscribe<BaseViewModel>(this, "RefreshMainPage");
                 MessagingCenter.Subscribe<BaseViewModel>(this, "RefreshMainPage", (sender) =>
                 {
                     InitializeView();
@@ -139,7 +140,8 @@ namespace AldaLin.Views
         {
             if (Device.Idiom == TargetIdiom.Phone)
             {
-                productListView.ScrollTo(((ObservableCollection<ProductsModel>)productListView.ItemsSource)[0], position: ScrollToPosition.Start, animate: true);
+                if (((ObservableCollection<ProductsModel>)productListView.ItemsSource).Count > 0)
+                    productListView.ScrollTo(((ObservableCollection<ProductsModel>)productListView.ItemsSource)[0], position: ScrollToPosition.Start, animate: true);
                 productSearchViewModel.IsScrolled = false;
             }
             else

@@ -43,6 +43,7 @@ namespace AldaLin.Views
             base.OnAppearing();          
             if (!AldaLinApplicationContext.Instance.AppResumed) {
                 if (!AldaLinApplicationContext.Instance.hasNavigatedBackFromPDP) {
+                    MessagingCenter.Unsubscribe<BaseViewModel>(this, "RefreshMainPage");
                     MessagingCenter.Subscribe<BaseViewModel>(this, "RefreshMainPage", async sender => {
                         await InitializeView();
                     });
@@ -106,7 +107,8 @@ namespace AldaLin.Views
         public void ProductscrollUp() {
             Task.Delay(10);           
             if (Device.Idiom == TargetIdiom.Phone) {
-                productListView.ScrollTo(productListView.ItemsSource.Cast<ProductsModel>().ToList()[0], -1, ScrollToPosition.MakeVisible, true);
+                if (productListView.ItemsSource.Cast<ProductsModel>().Any())
+                    productListView.ScrollTo(productListView.ItemsSource.Cast<ProductsModel>().ToList()[0], -1, ScrollToPosition.MakeVisible, true);
                 productsViewModel.IsScrolled = false;
             } else {
                 ProductsCollection.ScrollTo(0, -1, position: ScrollToPosition.MakeVisible, animate: true);

@@ -130,6 +130,7 @@ namespace AldaLin.Views
         protected override void OnDisappearing()
         {
             scanViewModel.IsAnalyzing = false;
+            scanViewModel.IsScanning = false;
             base.OnDisappearing();
         }
 

@@ -19,7 +19,7 @@ namespace AldaLin.Droid.Renderers
         {
             base.OnElementChanged(e);
             ExtendedEntry entry = (ExtendedEntry)this.Element;
-            switch (entry.EntryBorderStyle)
+            switch (entry?.EntryBorderStyle)
             {
                 case EntryBorderStyleTypes.DefaultStyle:
                     break;
@@ -30,11 +30,11 @@ namespace AldaLin.Droid.Renderers
                     break;
             }
 
-            if (Control != null && entry != null)
+            if (Control != null && entry != null && e.OldElement == null)
             {
                 Control.EditorAction += (object sender, Android.Widget.TextView.EditorActionEventArgs args) =>
                 {
-                    entry.InvokeCompleted();
+                    (Element as ExtendedEntry)?.InvokeCompleted();
                 };
             }
         }

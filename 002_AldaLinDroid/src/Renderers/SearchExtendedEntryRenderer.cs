@@ -21,7 +21,7 @@ namespace AldaLin.Droid.Renderers
         {
             base.OnElementChanged(e);
             var entry = (SearchExtendedEntry)this.Element;
-            switch (entry.EntryBorderStyle)
+            switch (entry?.EntryBorderStyle)
             {
                 case EntryBorderStyleTypes.DefaultStyle:
                     break;
@@ -32,11 +32,11 @@ namespace AldaLin.Droid.Renderers
                     break;
             }
 
-            if (Control != null && entry != null)
+            if (Control != null && entry != null && e.OldElement == null)
             {
                 Control.EditorAction += (object sender, Android.Widget.TextView.EditorActionEventArgs args) =>
                 {
-                    entry.InvokeCompleted();
+                    (Element as SearchExtendedEntry)?.InvokeCompleted();
                 };
 
                 Control.FocusChange += (sender, evt) =>
@@ -46,6 +46,10 @@ namespace AldaLin.Droid.Renderers
                         // The unintuitive "post(Runnable)" method actually runs it on UI thread after completing rendering which it needs to do.
                         new Handler().Post(() =>
                         {
+                            if (Control == null)
+                            {
+                                return;
+                            }
                             var inputMethodManager = (Android.Views.InputMethods.InputMethodManager)Control.Context.GetSystemService(Android.Content.Context.InputMethodService);
                             var couldHide = inputMethodManager.HideSoftInputFromWindow(Control.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
                         });

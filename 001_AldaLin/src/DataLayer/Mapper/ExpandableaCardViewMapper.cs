@@ -115,11 +115,11 @@ namespace AldaLin.DataLayer.Mapper
                 };
                 videos.Add(videoModeltext);
 
-                if (serviceModel.AldalinReqPartList[0] != null)
+                if (serviceModel.AldalinReqPartList.FirstOrDefault() != null)
                 {
                     cardModel.User = serviceModel.AldalinReqPartList[0];
                 }
-                if (!string.IsNullOrEmpty(cardModel.User.Status) && cardModel.User.Status.ToLower().Equals("Checked-IN".ToLower()))
+                if (!string.IsNullOrEmpty(cardModel.User?.Status) && cardModel.User.Status.ToLower().Equals("Checked-IN".ToLower()))
                 {
                     cardModel.IsCheckedIn = true;
                 }

@@ -56,7 +56,7 @@ namespace AldaLin.DataLayer.RequestProviders
                             var data = JsonConvert.SerializeObject(responseModel.Data);
                             return await Task.Run(() =>
                             {
-                                return JsonConvert.DeserializeObject<TResult>(data);
+                                return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                             });
                         }
                         else
@@ -111,7 +111,7 @@ namespace AldaLin.DataLayer.RequestProviders
                             var data = JsonConvert.SerializeObject(responseModel.Data);
                             return await Task.Run(() =>
                             {
-                                return JsonConvert.DeserializeObject<TResult>(data);
+                                return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                             });
                         }
                         else
@@ -170,7 +170,7 @@ namespace AldaLin.DataLayer.RequestProviders
                                 var data = JsonConvert.SerializeObject(responseModel.Data);
                                 return await Task.Run(() =>
                                 {
-                                    return JsonConvert.DeserializeObject<TResult>(data);
+                                    return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                                 });
                             }
                             else
@@ -178,7 +178,7 @@ namespace AldaLin.DataLayer.RequestProviders
                                 var data = JsonConvert.SerializeObject(responseModel.Status);
                                 return await Task.Run(() =>
                                 {
-                                    return JsonConvert.DeserializeObject<TResult>(data);
+                                    return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                                 });
                             }
                         }
@@ -232,7 +232,7 @@ namespace AldaLin.DataLayer.RequestProviders
                         var data = JsonConvert.SerializeObject(responseModel.Status);
                         return await Task.Run(() =>
                         {
-                            return JsonConvert.DeserializeObject<TResult>(data);
+                            return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                         });
                     }
                     else
@@ -279,7 +279,7 @@ namespace AldaLin.DataLayer.RequestProviders
                         var data = JsonConvert.SerializeObject(serialized);
                         return await Task.Run(() =>
                         {
-                            return JsonConvert.DeserializeObject<TResult>(data);
+                            return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                         });
                     }
                     else
@@ -431,7 +431,7 @@ namespace AldaLin.DataLayer.RequestProviders
                                 var data = JsonConvert.SerializeObject(responseModel.Data);
                                 return await Task.Run(() =>
                                 {
-                                    return JsonConvert.DeserializeObject<TResult>(data);
+                                    return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                                 });
                             }
                             else
@@ -439,7 +439,7 @@ namespace AldaLin.DataLayer.RequestProviders
                                 var data = JsonConvert.SerializeObject(responseModel.Status);
                                 return await Task.Run(() =>
                                 {
-                                    return JsonConvert.DeserializeObject<TResult>(data);
+                                    return JsonConvert.DeserializeObject<TResult>(data, _serializerSettings);
                                 });
                             }
                         }

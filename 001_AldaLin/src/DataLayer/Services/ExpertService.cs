@@ -38,8 +38,8 @@ namespace AldaLin.DataLayer.Services
             {
                 new Tuple<string, string>("page",page.ToString()),
                 new Tuple<string, string>("size",pageSize.ToString()),
-                new Tuple<string, string>("sort",Uri.EscapeDataString(sort)),
-                new Tuple<string, string>("q",Uri.EscapeDataString(search ?? ""))
+                new Tuple<string, string>("sort",sort),
+                new Tuple<string, string>("q",search)
             };
         }
 

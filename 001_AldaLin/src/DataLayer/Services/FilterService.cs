@@ -48,7 +48,7 @@ namespace AldaLin.DataLayer.Services
 
         string JoinNames(ObservableCollection<FilterType> filters, int type)
         {
-            return string.Join(",", filters.Where(o => o.type == type).Select(o => Uri.EscapeDataString(o.FilterName)));
+            return string.Join(",", filters.Where(o => o.type == type).Select(o => o.FilterName));
         }
     }
 }

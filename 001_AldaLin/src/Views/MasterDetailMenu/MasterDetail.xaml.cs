@@ -205,8 +205,13 @@ namespace AldaLin.Views.MasterDetailMenu
         }
 
         /// <summary>
-        /// Consumes the hardware back button, so it never leaves the shell or closes the app.
+        /// Lets the hardware back button pop the detail's pages, and consumes it on the first page, so it
+        /// never leaves the shell or closes the app.
         /// </summary>
-        protected override bool OnBackButtonPressed() => true;
+        protected override bool OnBackButtonPressed()
+        {
+            Detail.SendBackButtonPressed();
+            return true;
+        }
     }
 }

@@ -46,8 +46,7 @@ namespace AldaLin.Views.MasterDetailMenu
                     if (!String.IsNullOrEmpty(objUser.ProfileImgData))
                     {
                         var imageByteString = System.Convert.FromBase64String(objUser.ProfileImgData.Replace("\\", ""));
-                        var stream = new MemoryStream(imageByteString);
-                        this.imgProfilePic.Source = ImageSource.FromStream(() => stream);
+                        this.imgProfilePic.Source = ImageSource.FromStream(() => new MemoryStream(imageByteString));
                     }
                     else
                     {
@@ -68,8 +67,7 @@ namespace AldaLin.Views.MasterDetailMenu
                     if (!String.IsNullOrEmpty(objUser.profileImgData))
                     {
                         var imageByteString = System.Convert.FromBase64String(objUser.profileImgData.Replace("\\", ""));
-                        var stream = new MemoryStream(imageByteString);
-                        this.imgProfilePic.Source = ImageSource.FromStream(() => stream);
+                        this.imgProfilePic.Source = ImageSource.FromStream(() => new MemoryStream(imageByteString));
                     }
                     else
                     {

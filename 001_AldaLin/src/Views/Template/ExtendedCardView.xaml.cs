@@ -291,10 +291,10 @@ namespace AldaLin.Views.Template
                                 case "Cancel":
                                     break;
                                 case "Google Maps":
-                                    await Launcher.OpenAsync($"comgooglemaps://?q={addressInfo.Address}&center={addressInfo.Latitude},{addressInfo.Longitude}");
+                                    await Launcher.OpenAsync($"comgooglemaps://?q={Uri.EscapeDataString(addressInfo.Address ?? string.Empty)}&center={addressInfo.Latitude},{addressInfo.Longitude}");
                                     break;
                                 case "Apple Maps":
-                                    await Launcher.OpenAsync($"http://maps.apple.com/?q={addressInfo.Address}&sll={addressInfo.Latitude},{addressInfo.Longitude}&z=10&t=s");
+                                    await Launcher.OpenAsync($"http://maps.apple.com/?q={Uri.EscapeDataString(addressInfo.Address ?? string.Empty)}&sll={addressInfo.Latitude},{addressInfo.Longitude}&z=10&t=s");
                                     break;
                                 default:
                                     break;
@@ -302,12 +302,12 @@ namespace AldaLin.Views.Template
                         }
                         else
                         {
-                            await Launcher.OpenAsync($"http://maps.apple.com/?q={addressInfo.Address}&sll={addressInfo.Latitude},{addressInfo.Longitude}&z=10&t=s");
+                            await Launcher.OpenAsync($"http://maps.apple.com/?q={Uri.EscapeDataString(addressInfo.Address ?? string.Empty)}&sll={addressInfo.Latitude},{addressInfo.Longitude}&z=10&t=s");
                         }
                     }
                     else if (Device.RuntimePlatform == "Android")
                     {
-                        await Launcher.OpenAsync($"geo:0,0?q={addressInfo.Address}");
+                        await Launcher.OpenAsync($"geo:0,0?q={Uri.EscapeDataString(addressInfo.Address ?? string.Empty)}");
                     }
 
                 }
