@@ -297,7 +297,7 @@ namespace AldaLin.Tests
         }
 
         // A call to the stand-in backend beside the app (a token that expires there, the test switch for failures).
-        static HttpResponseMessage Call(PhoneApp app, string path, string token)
+        internal static HttpResponseMessage Call(PhoneApp app, string path, string token)
         {
             using (var client = new HttpClient())
             {

@@ -103,9 +103,8 @@ namespace AldaLin.Tests
         public void SortWhenTheServerFailsShowsItsAlertAndNoExperts(string sort)
         {
             using (var app = StartOnExpertFinder())
-            using (var client = new System.Net.Http.HttpClient())
             {
-                client.PostAsync(app.ApiUrl + "test/fail?status=503", null).GetAwaiter().GetResult();
+                AccountTests.Call(app, "test/fail?status=503", null);
                 Assert.Contains("-- Alert --", app.Run("tap Sort by", "tap " + sort, "screen"));
                 Assert.Empty(Rows(app.Run("tap Ok", "screen")));
                 Assert.False(AldaLin.App.Locator.Experts.IndicatorIsVisible);

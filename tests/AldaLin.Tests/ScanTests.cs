@@ -1,4 +1,3 @@
-using System.Net.Http;
 using Xunit;
 
 namespace AldaLin.Tests
@@ -54,9 +53,8 @@ namespace AldaLin.Tests
         public void AfterTheServerFailsAScanTheScannerReadsAgain()
         {
             using (var app = StartOnScanner())
-            using (var client = new HttpClient())
             {
-                client.PostAsync(app.ApiUrl + "test/fail?status=503", null).GetAwaiter().GetResult();
+                AccountTests.Call(app, "test/fail?status=503", null);
                 Assert.Contains("-- Alert --", app.Run("scan DATA_MATRIX 0104012345000030", "screen"));
                 Assert.StartsWith("Page: ProductDetailPage", app.Run("tap Ok", "scan DATA_MATRIX 0104012345000030", "screen"));
             }
