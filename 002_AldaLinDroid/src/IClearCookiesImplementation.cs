@@ -13,7 +13,7 @@ namespace AldaLin.Droid
         {
             if (CookieManager.Instance.HasCookies)
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     CookieManager.Instance.RemoveAllCookies(null);
                     CookieManager.Instance.RemoveSessionCookies(null);

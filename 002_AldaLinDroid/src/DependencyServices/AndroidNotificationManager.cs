@@ -47,10 +47,10 @@ namespace AldaLin.Droid.DependencyServices
         alarmIntent.PutExtra(RequestKey, messageId.ToString());
 
         pendingIntent = PendingIntent.GetBroadcast(Android.App.Application.Context, messageId, alarmIntent, PendingIntentFlags.UpdateCurrent);
-            alarmManager = Android.App.Application.Context.GetSystemService("alarm").JavaCast<AlarmManager>();
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            alarmManager = Android.App.Application.Context.GetSystemService(Context.AlarmService).JavaCast<AlarmManager>();
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Kitkat)
                 {
                     alarmManager.SetExact(AlarmType.ElapsedRealtime, Android.OS.SystemClock.ElapsedRealtime() + (long)time * 1000, pendingIntent);
                 }
@@ -81,7 +81,7 @@ namespace AldaLin.Droid.DependencyServices
             if (manager == null)
             {
                 manager = (NotificationManager)Android.App.Application.Context.GetSystemService(Android.App.Application.NotificationService);
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
                 {
                     var channelNameJava = new Java.Lang.String(channelName);
                     var channel = new NotificationChannel(channelId, channelNameJava, Android.App.NotificationImportance.High)
@@ -136,7 +136,7 @@ namespace AldaLin.Droid.DependencyServices
                                     .SetSound(alarmSound)
                                     .SetStyle(new Android.Support.V4.App.NotificationCompat.BigTextStyle().BigText(message))
                                     .SetPriority(Android.Support.V4.App.NotificationCompat.PriorityHigh)
-                                   .SetCategory("alarm");
+                                   .SetCategory(Notification.CategoryAlarm);
 
                 builder.SetContentIntent(resultPendingIntent);
 

@@ -15,10 +15,10 @@ namespace AldaLin.Droid.DependencyServices
             var inputMethodManager = context.GetSystemService(Android.Content.Context.InputMethodService) as InputMethodManager;
             if (inputMethodManager != null && context is Activity)
             {
-                var Activity = context as Activity;
-                var token = Activity.CurrentFocus?.WindowToken;
+                var activity = context as Activity;
+                var token = activity.CurrentFocus?.WindowToken;
                 inputMethodManager.HideSoftInputFromWindow(token, HideSoftInputFlags.None);
-                Activity.Window.DecorView.ClearFocus();
+                activity.Window.DecorView.ClearFocus();
             }
         }
     }

@@ -20,7 +20,6 @@ namespace AldaLin.Droid.DependencyServices
             {
                 listView.SetSelector(Android.Resource.Color.Transparent);
                 listView.CacheColorHint = Android.Graphics.Color.Transparent;
-                listView.CacheColorHint = Color.Transparent.ToAndroid();
             }
         }
 

@@ -21,12 +21,12 @@ namespace AldaLin.Droid.DependencyServices
 
             System.IO.File.WriteAllBytes(downloadPath, bytes);
 
-            string extension = "application/pdf";
+            string mimeType = "application/pdf";
             Java.IO.File file = new Java.IO.File(downloadPath);
             file.SetReadable(true);
             Android.Net.Uri uri = Android.Support.V4.Content.FileProvider.GetUriForFile(Android.App.Application.Context,Android.App.Application.Context.PackageName+".fileprovider",file);
             Intent intent = new Intent(Intent.ActionView);
-            intent.SetDataAndType(uri, extension);
+            intent.SetDataAndType(uri, mimeType);
             intent.SetFlags(ActivityFlags.NewTask | ActivityFlags.NewDocument | ActivityFlags.GrantReadUriPermission);
             try
             {

@@ -51,7 +51,7 @@ namespace AldaLin.Droid.Renderers
                                 return;
                             }
                             var inputMethodManager = (Android.Views.InputMethods.InputMethodManager)Control.Context.GetSystemService(Android.Content.Context.InputMethodService);
-                            var couldHide = inputMethodManager.HideSoftInputFromWindow(Control.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
+                            inputMethodManager.HideSoftInputFromWindow(Control.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
                         });
                     }
                 };

@@ -19,6 +19,8 @@ namespace Android.App
 
     public class Notification : Java.Lang.Object
     {
+        public const string CategoryAlarm = "alarm";
+
         internal Notification()
         {
         }

@@ -4,6 +4,10 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
+        Kitkat = 19,
+        Lollipop = 21,
+        M = 23,
+        O = 26,
         P = 28
     }
 
