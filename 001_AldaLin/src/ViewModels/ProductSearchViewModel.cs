@@ -6,6 +6,7 @@ using System.Windows.Input;
 using AldaLin.AppServices;
 using AldaLin.DataLayer.Services;
 using AldaLin.Models;
+using AldaLin.Utility.Enum;
 using AldaLin.ViewModels.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -523,14 +524,14 @@ namespace AldaLin.ViewModels
                     {
                         foreach (var product in productlist)
                         {
-                            if (filtertype.type == 0) //segment
+                            if (filtertype.type == (int)FilterTypeEnum.Segment) //segment
                             {
                                 if (product.product.segment == filtertype.FilterName)
                                 {
                                     filterproductlist.Add(product);
                                 }
                             }
-                            else if (filtertype.type == 1) //Technology
+                            else if (filtertype.type == (int)FilterTypeEnum.Technology) //Technology
                             {
                                 if (product.product.Technology == filtertype.FilterName)
                                 {
@@ -693,14 +694,14 @@ namespace AldaLin.ViewModels
 		/// </summary>
 		public void TechnologycheckboxTrueupdate(FilterType filterType)
 		{
-			if (filterType.type == 0)//segment
+			if (filterType.type == (int)FilterTypeEnum.Segment)//segment
 			{
 				var segmentitem = Segmentlist.Where(x => x.segment == filterType.FilterName).Last();
 				segmentitem.IsChecked = true;
 				Segmentlist.Remove(segmentitem);
 				Segmentlist.Add(segmentitem);
 			}
-			else if (filterType.type == 1)//Technology
+			else if (filterType.type == (int)FilterTypeEnum.Technology)//Technology
 			{
 				var technologyitem = Technologylist.Where(x => x.technology == filterType.FilterName).Last();
 				technologyitem.IsChecked = true;
@@ -714,14 +715,14 @@ namespace AldaLin.ViewModels
 		/// </summary>
 		public void Technologycheckboxupdate(FilterType filterType)
 		{
-			if (filterType.type == 0)//segment
+			if (filterType.type == (int)FilterTypeEnum.Segment)//segment
 			{
 				var segmentitem = Segmentlist.Where(x => x.segment == filterType.FilterName).Last();
 				segmentitem.IsChecked = false;
 				Segmentlist.Remove(segmentitem);
 				Segmentlist.Add(segmentitem);
 			}
-			else if (filterType.type == 1)//Technology
+			else if (filterType.type == (int)FilterTypeEnum.Technology)//Technology
 			{
 				var technologyitem = Technologylist.Where(x => x.technology == filterType.FilterName).Last();
 				technologyitem.IsChecked = false;
@@ -756,7 +757,7 @@ namespace AldaLin.ViewModels
 
 			var value = (FilterType)obj;
 
-			FilterTypeList.Remove((FilterType)obj);
+			FilterTypeList.Remove(value);
 			Technologycheckboxupdate(value);
 			Beforefilter = new ObservableCollection<FilterType>(FilterTypeList);
 
@@ -797,7 +798,7 @@ namespace AldaLin.ViewModels
 		/// <param name="sender">Sender.</param>
 		public async void OnClickPOI(object sender)
 		{
-			var entity = (ProductsModel)((Xamarin.Forms.BindableObject)(sender as FFImageLoading.Forms.CachedImage)).BindingContext;
+			var entity = (ProductsModel)(sender as FFImageLoading.Forms.CachedImage).BindingContext;
 			entity.IsVisibleIndicator = true;
 			await AldaLinApplicationContext.Instance.OnClickMarkPOI(entity);
 		}
@@ -808,7 +809,7 @@ namespace AldaLin.ViewModels
 		/// <param name="sender">Sender.</param>
 		public async void OnClickMarkFav(object sender)
 		{
-			var entity = (ProductsModel)((Xamarin.Forms.BindableObject)(sender as FFImageLoading.Forms.CachedImage)).BindingContext;
+			var entity = (ProductsModel)(sender as FFImageLoading.Forms.CachedImage).BindingContext;
 			entity.IsVisibleIndicator = true;
 			await AldaLinApplicationContext.Instance.OnClickMarkFav(entity);
 		}

@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using ZXing.Net.Mobile.Forms;
 using ZXing;
 using AldaLin.ViewModels.Base;
+using AldaLin.Utility;
+using AldaLin.Utility.Enum;
 using System;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms;
@@ -616,7 +618,7 @@ namespace AldaLin.ViewModels
             value.IsVisibleIndicator = true;
             await AldaLinApplicationContext.Instance.OnClickMarkPOIPEntity(value);
             
-            if (TabSelected == 1)
+            if (TabSelected == (int)ProductMenuEnum.PointOfInterest)
             {
                 await LoadInterestedProductsAsync();
             }
@@ -644,7 +646,7 @@ namespace AldaLin.ViewModels
             var value = (PEntityModel)(sender as CachedImage).BindingContext;
             value.IsVisibleIndicator = true;
             await AldaLinApplicationContext.Instance.OnClickMarkFavPEntity(value);          
-            if (TabSelected == 2)               
+            if (TabSelected == (int)ProductMenuEnum.Favourites)               
             {               
                 await LoadFavouritesProductsAsync();
             }
@@ -749,7 +751,7 @@ namespace AldaLin.ViewModels
             ShowPointOfInterest = false;
             ShowFavourites = false;
             ShowSortbyAndFilterButton();
-            TabSelected = 0;
+            TabSelected = (int)ProductMenuEnum.Products;
             if (ShowRecommenedProducts)
             {
                 await GetRecommendedProductAsync();
@@ -805,7 +807,7 @@ namespace AldaLin.ViewModels
             ShowPointOfInterest = true;
             ShowSortbyAndFilterButton();
             await LoadInterestedProductsAsync();
-            TabSelected = 1;
+            TabSelected = (int)ProductMenuEnum.PointOfInterest;
             HideIndicater();
         }
 
@@ -824,7 +826,7 @@ namespace AldaLin.ViewModels
             ShowFavourites = true;
             ShowSortbyAndFilterButton();
             await LoadFavouritesProductsAsync();
-            TabSelected = 2;
+            TabSelected = (int)ProductMenuEnum.Favourites;
             HideIndicater();
         }
 
@@ -1020,7 +1022,7 @@ namespace AldaLin.ViewModels
         /// <param name="filterType">getting filtertype </param>
         public void TechnologycheckboxTrueupdate(FilterType filterType)
         {
-            if (filterType.type == 0)
+            if (filterType.type == (int)FilterTypeEnum.Segment)
             {
                 var aSegment = Segmentlist.Where(x => x.segment == filterType.FilterName).Last();
                 aSegment.IsChecked = true;
@@ -1028,7 +1030,7 @@ namespace AldaLin.ViewModels
                 Segmentlist.Add(aSegment);
                 
             }
-            else if(filterType.type == 1)
+            else if(filterType.type == (int)FilterTypeEnum.Technology)
             {
                 var aTechnology = Technologylist.Where(x => x.technology == filterType.FilterName).Last();
                 aTechnology.IsChecked = true;
@@ -1044,7 +1046,7 @@ namespace AldaLin.ViewModels
         /// <param name="filterType">getting filtertype </param>
         public void Technologycheckboxupdate(FilterType filterType)
         {
-            if (filterType.type == 0)
+            if (filterType.type == (int)FilterTypeEnum.Segment)
             {
                 var aSegment = Segmentlist.Where(x => x.segment == filterType.FilterName).Last();
                 aSegment.IsChecked = false;
@@ -1052,7 +1054,7 @@ namespace AldaLin.ViewModels
                 Segmentlist.Add(aSegment);
 
             }
-            else if (filterType.type == 1)
+            else if (filterType.type == (int)FilterTypeEnum.Technology)
             {
                 var aTechnology = Technologylist.Where(x => x.technology == filterType.FilterName).Last();
                 aTechnology.IsChecked = false;
@@ -1072,7 +1074,7 @@ namespace AldaLin.ViewModels
             View.ProductscrollUp();
             FilterType value = (FilterType)obj;
        
-            FilterTypeList.Remove((FilterType)obj);
+            FilterTypeList.Remove(value);
             Technologycheckboxupdate(value);
 
             Beforefilter = new ObservableCollection<FilterType>(FilterTypeList);

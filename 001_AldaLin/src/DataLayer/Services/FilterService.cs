@@ -1,6 +1,7 @@
 using AldaLin.DataLayer.RequestProviders;
 using AldaLin.Helper;
 using AldaLin.Models;
+using AldaLin.Utility.Enum;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -41,8 +42,8 @@ namespace AldaLin.DataLayer.Services
         {
             return new List<Tuple<string, string>>()
             {
-                new Tuple<string, string>("segments", JoinNames(filters, 0)),
-                new Tuple<string, string>("technologies", JoinNames(filters, 1))
+                new Tuple<string, string>("segments", JoinNames(filters, (int)FilterTypeEnum.Segment)),
+                new Tuple<string, string>("technologies", JoinNames(filters, (int)FilterTypeEnum.Technology))
             };
         }
 
