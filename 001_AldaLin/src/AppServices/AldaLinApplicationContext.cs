@@ -240,9 +240,9 @@ namespace AldaLin.AppServices
             // is hidden either way.
             if (data.isFav == "1")
             {
-                var isMarked = await UnMarkFav(favModel);
+                var isUnMarked = await UnMarkFav(favModel);
                 data.IsVisibleIndicator = false;
-                if (isMarked)
+                if (isUnMarked)
                 {
                     data.isFav = "0";
                     data.FavPicture = ImageSource.FromFile("WhiteHeartShape.png");
@@ -250,9 +250,9 @@ namespace AldaLin.AppServices
             }
             else
             {
-                var isUnMarked = await MarkFav(favModel);
+                var isMarked = await MarkFav(favModel);
                 data.IsVisibleIndicator = false;
-                if (isUnMarked)
+                if (isMarked)
                 {
                     data.isFav = "1";
                     data.FavPicture = ImageSource.FromFile("HeartShape.png");
@@ -267,9 +267,9 @@ namespace AldaLin.AppServices
             favModel.name = data.product.name;
             if (data.isPoi == "1")
             {
-                var isMarked = await UnMarkPOI(favModel);
+                var isUnMarked = await UnMarkPOI(favModel);
                 data.IsVisibleIndicator = false;
-                if (isMarked)
+                if (isUnMarked)
                 {
                     data.isPoi = "0";
                     data.InterestPicture = ImageSource.FromFile("WhiteStar.png");
@@ -277,9 +277,9 @@ namespace AldaLin.AppServices
             }
             else
             {
-                var isUnMarked = await MarkPOI(favModel);
+                var isMarked = await MarkPOI(favModel);
                 data.IsVisibleIndicator = false;
-                if (isUnMarked)
+                if (isMarked)
                 {
                     data.isPoi = "1";
                     data.InterestPicture = ImageSource.FromFile("Star.png");
@@ -294,9 +294,9 @@ namespace AldaLin.AppServices
             favModel.name = data.PEntity.product.name;
             if (data.IsFav == "1")
             {
-                var isMarked = await UnMarkFav(favModel);
+                var isUnMarked = await UnMarkFav(favModel);
                 data.IsVisibleIndicator = false;
-                if (isMarked)
+                if (isUnMarked)
                 {
                     data.IsFav = "0";
                     data.FavPicture = ImageSource.FromFile("WhiteHeartShape.png");
@@ -304,9 +304,9 @@ namespace AldaLin.AppServices
             }
             else
             {
-                var isUnMarked = await MarkFav(favModel);
+                var isMarked = await MarkFav(favModel);
                 data.IsVisibleIndicator = false;
-                if (isUnMarked)
+                if (isMarked)
                 {
                     data.IsFav = "1";
                     data.FavPicture = ImageSource.FromFile("HeartShape.png");
@@ -321,9 +321,9 @@ namespace AldaLin.AppServices
             favModel.name = data.PEntity.product.name;
             if (data.IsPoi == "1")
             {
-                var isMarked = await UnMarkPOI(favModel);
+                var isUnMarked = await UnMarkPOI(favModel);
                 data.IsVisibleIndicator = false;
-                if (isMarked)
+                if (isUnMarked)
                 {
                     data.IsPoi = "0";
                     data.InterestPicture = ImageSource.FromFile("WhiteStar.png");
@@ -331,9 +331,9 @@ namespace AldaLin.AppServices
             }
             else
             {
-                var isUnMarked = await MarkPOI(favModel);
+                var isMarked = await MarkPOI(favModel);
                 data.IsVisibleIndicator = false;
-                if (isUnMarked)
+                if (isMarked)
                 {
                     data.IsPoi = "1";
                     data.InterestPicture = ImageSource.FromFile("Star.png");

@@ -290,8 +290,7 @@ namespace AldaLin.ViewModels
             }
             else
             {
-                var experts = await this.expertService.GetExperts(page, PageSize, "userName desc", SearchExpertEntryText);
-                this.GetOutput(experts);
+                this.GetOutput(await this.expertService.GetExperts(page, PageSize, "userName desc", SearchExpertEntryText));
             }
             
         }

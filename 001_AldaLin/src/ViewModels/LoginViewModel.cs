@@ -118,8 +118,7 @@ namespace AldaLin.ViewModels
         }
         protected B ExtractJSON<B>(string responseData)
         {
-            var obj = JsonConvert.DeserializeObject<B>(responseData);
-            return obj;
+            return JsonConvert.DeserializeObject<B>(responseData);
         }
         public interface ILoginView
         {

@@ -168,11 +168,11 @@ namespace AldaLin.ViewModels
 
             productsService = new RelatedProductService();
 
-            var productId = await productsService.GetRelatedProducts(ProductDetail.product.name);
+            var relatedProducts = await productsService.GetRelatedProducts(ProductDetail.product.name);
 
-            if (productId != null && productId.Count > 0)
+            if (relatedProducts != null && relatedProducts.Count > 0)
             {
-                ProductsList = new ObservableCollection<ProductsModel>(productId);
+                ProductsList = new ObservableCollection<ProductsModel>(relatedProducts);
 			}
 			else
             {

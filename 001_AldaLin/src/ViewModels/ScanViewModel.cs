@@ -109,7 +109,7 @@ namespace AldaLin.ViewModels
             var scanService = new ScanService();
             if (Result.BarcodeFormat == BarcodeFormat.DATA_MATRIX)
             {
-                var gtin = Result.Text.Split(Convert.ToChar(((char)29)))
+                var gtin = Result.Text.Split((char)29)
                                                 .Where(r => r.StartsWith("01")).FirstOrDefault();
                 string GTINCode = gtin?.Length >= 16 ? gtin.Substring(2, 14) : "";
                 if (!String.IsNullOrEmpty(GTINCode))
@@ -172,7 +172,7 @@ namespace AldaLin.ViewModels
 
         private async void ToBrowser(string barcode)
         {
-            string Barcode = Result.Text.Trim(Convert.ToChar(((char)29)));
+            string Barcode = Result.Text.Trim((char)29);
             await Launcher.OpenAsync(new Uri("https://www.scan-portal.example/INTL/en/ScanNow?barcode=" + Uri.EscapeDataString(Barcode)));
             IsAnalyzing = true;
             IsVisible = true;

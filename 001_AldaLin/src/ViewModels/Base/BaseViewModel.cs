@@ -159,20 +159,20 @@ namespace AldaLin.ViewModels.Base
                 this.IsBusy = true;
                 var searchValue = SelectedText.Substring(0, 3);
                 AldaLinApplicationContext.Instance.CurrentProductSearchvalue = SelectedText;
-                List<ProductsModel> SeacrhedProductsList = await AldaLinApplicationContext.Instance.GetSearchedProductAsync(searchValue);
+                List<ProductsModel> searchedProducts = await AldaLinApplicationContext.Instance.GetSearchedProductAsync(searchValue);
                 if (!SearchEntryText.Equals(searchValue))
                 {
-                    SeacrhedProductsList = await AldaLinApplicationContext.Instance.GetSearchedProductAsync(SearchEntryText);
+                    searchedProducts = await AldaLinApplicationContext.Instance.GetSearchedProductAsync(SearchEntryText);
                 }
-                if (SeacrhedProductsList != null && SeacrhedProductsList.Count != 0)
+                if (searchedProducts != null && searchedProducts.Count != 0)
                 {
-                    if (SeacrhedProductsList.Count > 5)
+                    if (searchedProducts.Count > 5)
                     {
-                        this.SearchedproductsList = new ObservableCollection<ProductsModel>(SeacrhedProductsList.GetRange(0, 5));
+                        this.SearchedproductsList = new ObservableCollection<ProductsModel>(searchedProducts.GetRange(0, 5));
                     }
                     else
                     {
-                        this.SearchedproductsList = new ObservableCollection<ProductsModel>(SeacrhedProductsList);
+                        this.SearchedproductsList = new ObservableCollection<ProductsModel>(searchedProducts);
                     }
                     this.ShowNoRecords = false;
                     this.ShowRecords = true;
