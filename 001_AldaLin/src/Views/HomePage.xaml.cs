@@ -115,12 +115,12 @@ namespace AldaLin.Views
             {
                 AldaLinApplicationContext.Instance.IsNavigatedtoPDP = true;
                 homePageViewModel.ShowIndicater();
-                PEntityModel menu = (PEntityModel)((ContentView)sender).BindingContext;
+                PEntityModel entityProduct = (PEntityModel)((ContentView)sender).BindingContext;
                 ProductsModel product = new ProductsModel()
                 {
-                    product = menu.PEntity.product,
-                    isFav = menu.IsFav,
-                    isPoi = menu.IsPoi
+                    product = entityProduct.PEntity.product,
+                    isFav = entityProduct.IsFav,
+                    isPoi = entityProduct.IsPoi
                 };
                 homePageViewModel.SelectedProduct(product);
                 homePageViewModel.HideIndicater();

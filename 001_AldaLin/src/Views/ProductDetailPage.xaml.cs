@@ -24,9 +24,9 @@ namespace AldaLin.Views
             productDetailViewModel.Attach(this);
         }
 
-        public void ShowAlertMessageAsync(string Masg)
+        public void ShowAlertMessageAsync(string Msg)
         {
-            DisplayAlert("Information", Masg, "Ok");
+            DisplayAlert("Information", Msg, "Ok");
         }
 
         async protected override void OnAppearing()

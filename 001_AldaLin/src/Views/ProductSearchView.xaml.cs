@@ -131,7 +131,7 @@ namespace AldaLin.Views
                 productSearchViewModel.IsBusy = true;
                 productSearchViewModel.ShowIndicater();
                 var categoryProduct = (ProductsModel)((ContentView)sender).BindingContext;
-                productSearchViewModel.SelectedProduct(categoryProduct); ;
+                productSearchViewModel.SelectedProduct(categoryProduct);
                 productSearchViewModel.HideIndicater();
             }
         }

@@ -24,7 +24,7 @@ namespace AldaLin.Views
             productListView.ItemTemplate = CreateProductItemTemplate();
             ProductsCollection.ItemTemplate = CreateProductGridItemTemplate();
             favouritesListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
-            FavouritesCollection.ItemTemplate = new DataTemplate(LoadDataTemplateFlexxx);
+            FavouritesCollection.ItemTemplate = new DataTemplate(LoadDataTemplateFlex);
             BindableLayout.SetItemTemplate(filterRibbon, CreateFilterItemTemplate());
             RecommendedproductListView.Effects.Add(Effect.Resolve("AldaLin.ListViewHighlightEffect"));
             interestListView.Effects.Add(Effect.Resolve("AldaLin.ListViewHighlightEffect"));
@@ -95,8 +95,8 @@ namespace AldaLin.Views
         public async void RemoveFilterTapGestureRecognizer_Tapped(object sender, EventArgs e) {
             productsViewModel.ShowIndicater();
             await Task.Delay(10);
-            var u = ((TappedEventArgs)e).Parameter;
-            await productsViewModel.RemoveSelectedFilterAsync(u);
+            var param = ((TappedEventArgs)e).Parameter;
+            await productsViewModel.RemoveSelectedFilterAsync(param);
             await Task.Delay(10);
             productsViewModel.HideIndicater();
         }
@@ -302,9 +302,9 @@ namespace AldaLin.Views
             if (!AldaLinApplicationContext.Instance.IsNavigatedtoPDP) {
                 AldaLinApplicationContext.Instance.IsNavigatedtoPDP = true;
                 productsViewModel.ShowIndicater();
-                ContentView stackLayout = (ContentView)sender;
+                ContentView productView = (ContentView)sender;
                 productListView.SelectedItem = null;
-                ProductsModel product = (ProductsModel)stackLayout.BindingContext;
+                ProductsModel product = (ProductsModel)productView.BindingContext;
                
                 AldaLinApplicationContext.Instance.UpdateProductDetails(product);
                 productsViewModel.HideIndicater();
@@ -316,14 +316,14 @@ namespace AldaLin.Views
             if (!AldaLinApplicationContext.Instance.IsNavigatedtoPDP) {
                 AldaLinApplicationContext.Instance.IsNavigatedtoPDP = true;
                 productsViewModel.ShowIndicater();
-                ContentView stackLayout = (ContentView)sender;
+                ContentView productView = (ContentView)sender;
                 productListView.SelectedItem = null;
-                PEntityModel product1 = (PEntityModel)stackLayout.BindingContext;
+                PEntityModel entityProduct = (PEntityModel)productView.BindingContext;
                 ProductsModel productentityModel = new ProductsModel() {
-                    product = product1.PEntity.product,
+                    product = entityProduct.PEntity.product,
                     isFav =
-                     product1.IsFav,
-                    isPoi = product1.IsPoi
+                     entityProduct.IsFav,
+                    isPoi = entityProduct.IsPoi
                 };
                 AldaLinApplicationContext.Instance.UpdateProductDetails(productentityModel);
                 productsViewModel.HideIndicater();

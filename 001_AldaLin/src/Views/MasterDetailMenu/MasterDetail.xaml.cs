@@ -50,13 +50,13 @@ namespace AldaLin.Views.MasterDetailMenu
                     // are still unwatched.
                     if (AldaLinApplicationContext.Instance.AllMandatoryVideosWatched)
                     {
-                        (_masterViewModel.MenuList.Where(x => x.Name.Equals("Products")).FirstOrDefault() as MenuModel).MenuItemOpacity = 1;
-                        (_masterViewModel.MenuList.Where(x => x.Name.Equals("My Visits")).FirstOrDefault() as MenuModel).MenuItemOpacity = 1;
+                        _masterViewModel.MenuList.Where(x => x.Name.Equals("Products")).FirstOrDefault().MenuItemOpacity = 1;
+                        _masterViewModel.MenuList.Where(x => x.Name.Equals("My Visits")).FirstOrDefault().MenuItemOpacity = 1;
                     }
                     else
                     {
-                        (_masterViewModel.MenuList.Where(x => x.Name.Equals("Products")).FirstOrDefault() as MenuModel).MenuItemOpacity = .30;
-                        (_masterViewModel.MenuList.Where(x => x.Name.Equals("My Visits")).FirstOrDefault() as MenuModel).MenuItemOpacity = .30;
+                        _masterViewModel.MenuList.Where(x => x.Name.Equals("Products")).FirstOrDefault().MenuItemOpacity = .30;
+                        _masterViewModel.MenuList.Where(x => x.Name.Equals("My Visits")).FirstOrDefault().MenuItemOpacity = .30;
                     }
                 }
             });

@@ -132,13 +132,11 @@ namespace AldaLin.Views.MasterDetailMenu
                 return;
             }
 
-            var file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+            _mediaFile = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
             {
                 PhotoSize = PhotoSize.Small,
                 
             });
-
-            _mediaFile = file;
 
             if (_mediaFile == null)
                 return;
@@ -197,7 +195,7 @@ namespace AldaLin.Views.MasterDetailMenu
                 return;
             }
 
-            var file = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
+            _mediaFile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
             {
                 Directory = "Sample",
                 Name = "myImage.png",
@@ -206,8 +204,6 @@ namespace AldaLin.Views.MasterDetailMenu
             });
 
 
-            _mediaFile = file;
-            
             if (Device.Idiom == TargetIdiom.Tablet)
             {
                 ((MasterDetail)this.Parent).IsPresented = true;

@@ -7,7 +7,7 @@ namespace AldaLin.Views
 {
     public partial class ProductsView : ContentPage, ProductsViewModel.IProductsView
     {
-        protected object LoadDataTemplateFlexxx()
+        protected object LoadDataTemplateFlex()
         {
             EntityProductTemplate entityProductTemplate = new EntityProductTemplate();
             entityProductTemplate.SetBinding(EntityProductTemplate.ParentContextProperty, new Binding { Source = FindByName("ProductPage"), Path = "BindingContext" });
