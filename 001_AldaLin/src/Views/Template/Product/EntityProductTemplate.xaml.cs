@@ -30,8 +30,7 @@ namespace AldaLin.Views.Template.Product
         {
             if (newValue != oldValue && newValue != null)
             {
-                var entityProductTemplate = bindable as EntityProductTemplate;
-                entityProductTemplate.ParentContext = newValue;
+                (bindable as EntityProductTemplate).ParentContext = newValue;
             }
         }
 

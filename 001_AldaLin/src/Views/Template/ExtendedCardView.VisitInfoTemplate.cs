@@ -24,7 +24,7 @@ namespace AldaLin.Views.Template
             };
             divider.SetBinding(BoxView.ColorProperty, new Binding("IsVisibleBoxView"));
 
-            var stuff = new StackLayout{
+            var pictureColumn = new StackLayout{
                 Children = { picture, divider }
             };
 
@@ -36,7 +36,7 @@ namespace AldaLin.Views.Template
 
             var details = new StackLayout{ Margin = new Thickness(0, -8, 0, -6), Children = { header, description } };
 
-            return new StackLayout{ Orientation = StackOrientation.Horizontal, Children = { stuff, details } };
+            return new StackLayout{ Orientation = StackOrientation.Horizontal, Children = { pictureColumn, details } };
         }
 
         private Style FindStyle(string key) {

@@ -22,7 +22,7 @@ namespace AldaLin.Views.Template
         private StackLayout stack;
         private StackLayout labinfo;
         private StackLayout listofinfo;
-        private StackLayout justforscroll;
+        private StackLayout visitInfoList;
         private PancakeView checkInView;
         private Label BtnOneName;
         private Image directionicon;
@@ -129,14 +129,14 @@ namespace AldaLin.Views.Template
             listofinfo.SetBinding(BindableLayout.ItemsSourceProperty, "Videos");
             BindableLayout.SetItemTemplate(listofinfo, CreateVideoTemplate());
 
-            justforscroll = new StackLayout { Margin = new Thickness(0, 0, 0, 0), Padding = new Thickness(20, 10, 20, 40) };
-            justforscroll.SetBinding(BindableLayout.ItemsSourceProperty, "VisitInfos");
-            BindableLayout.SetItemTemplate(justforscroll, new DataTemplate(LoadDataTemplate));
+            visitInfoList = new StackLayout { Margin = new Thickness(0, 0, 0, 0), Padding = new Thickness(20, 10, 20, 40) };
+            visitInfoList.SetBinding(BindableLayout.ItemsSourceProperty, "VisitInfos");
+            BindableLayout.SetItemTemplate(visitInfoList, new DataTemplate(LoadDataTemplate));
 
             stack = new StackLayout { Margin = new Thickness(0), Padding = new Thickness(0) };
             stack.Children.Add(labinfo);
             stack.Children.Add(listofinfo);
-            stack.Children.Add(justforscroll);
+            stack.Children.Add(visitInfoList);
 
             scrollview = new ScrollView
             {
@@ -361,7 +361,7 @@ namespace AldaLin.Views.Template
 
         private static double AdaptFontSize(double size)
         {
-            return (double)((IMarkupExtension)new FontAdapter { FontSize = size }).ProvideValue(null);
+            return (double)new FontAdapter { FontSize = size }.ProvideValue(null);
         }
 
         private static T ByIdiom<T>(T phone, T tablet)
