@@ -121,7 +121,7 @@ namespace AldaLin.Behaviors
         /// </summary>
         private void OnEntryTextChanged(object sender, EventArgs args)
         {
-            var matchNonAlphanumeric = new Regex(@"^(((0[1-9])|(1[0-2]))\/(\d{4})\-((0[1-9])|(1[0-2]))\/(\d{4}))$|^((Q[1-4])\,(\d{2}))$", RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
+            var matchPeriod = new Regex(@"^(((0[1-9])|(1[0-2]))\/(\d{4})\-((0[1-9])|(1[0-2]))\/(\d{4}))$|^((Q[1-4])\,(\d{2}))$", RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
 
             var entry = (ExtendedEntry)sender;
             if (entry.Text == null)
@@ -129,7 +129,7 @@ namespace AldaLin.Behaviors
                 return;
             }
 
-            this.IsValid = matchNonAlphanumeric.IsMatch(entry.Text);
+            this.IsValid = matchPeriod.IsMatch(entry.Text);
             entry.TextColor = this.IsValid ? Color.White : Color.Red;
 
             this.IsValid = true;

@@ -51,9 +51,9 @@ namespace AldaLin.Behaviors
         const string passwordRegex = @"^((?=.*?[A-Z])(?=.*?[a-z])(?=.*?\d)|(?=.*?[A-Z])(?=.*?[a-z])(?=.*?[^a-zA-Z0-9])|(?=.*?[A-Z])(?=.*?\d)(?=.*?[^a-zA-Z0-9])|(?=.*?[a-z])(?=.*?\d)(?=.*?[^a-zA-Z0-9])).{10,}$";
 
         /// <summary>
-        /// The tendigitregex regex.
+        /// The tencharregex regex.
         /// </summary>
-        const string tendigitRegex = @"(?=.{10,}$)";
+        const string tenCharRegex = @"(?=.{10,}$)";
 
         /// <summary>
         /// The capitalregex.
@@ -160,7 +160,7 @@ namespace AldaLin.Behaviors
         {
             var text = e.NewTextValue ?? string.Empty;
             this.IsValid = Regex.IsMatch(text, passwordRegex);
-            this.IsValidTenChar = Regex.IsMatch(text, tendigitRegex);
+            this.IsValidTenChar = Regex.IsMatch(text, tenCharRegex);
             this.IsValidCapital = Regex.IsMatch(text, capitalRegex);
             this.IsValidNum = Regex.IsMatch(text, numberregex);
             this.IsValidSpecial = Regex.IsMatch(text, specialregex);

@@ -44,13 +44,13 @@ namespace AldaLin.Models
 
         public string DateToDisplay { get; set; }
 
-        public string covert24Formatto12(string StartTime)
+        public string covert24Formatto12(string time)
         {
             try
             {
-                if (!string.IsNullOrEmpty(StartTime))
+                if (!string.IsNullOrEmpty(time))
                 {
-                    DateTime dd = DateTime.ParseExact(StartTime, "HH:mm", null, System.Globalization.DateTimeStyles.None);
+                    DateTime dd = DateTime.ParseExact(time, "HH:mm", null, System.Globalization.DateTimeStyles.None);
 
                     return dd.ToString("h:mm tt", CultureInfo.InvariantCulture);
                 }
