@@ -203,13 +203,13 @@ namespace AldaLin.ViewModels
 
         public async Task GetRecentVisitData()
         {
-            ObservableCollection<ExpandableCardsviewModel> listofpast = new ObservableCollection<ExpandableCardsviewModel>();
+            ObservableCollection<ExpandableCardsviewModel> homeList = new ObservableCollection<ExpandableCardsviewModel>();
             var list = await service.GetHomeList();
             if (list!=null && list.Count != 0)
             {
-                listofpast = new ObservableCollection<ExpandableCardsviewModel>(list);
+                homeList = new ObservableCollection<ExpandableCardsviewModel>(list);
                 //set the Mandatory Video Status
-                foreach (var item in listofpast)
+                foreach (var item in homeList)
                 {
                     //means this is a expert user
                     if (UserContext.Instance.GetIsExpert())
@@ -279,7 +279,7 @@ namespace AldaLin.ViewModels
                 AldaLinApplicationContext.Instance.AllMandatoryVideosWatched = true;
                 CardOpacity = 1;
             }
-            HomeExtendedCardsview = listofpast;
+            HomeExtendedCardsview = homeList;
         }
         public async Task Initialize()
         {

@@ -467,8 +467,8 @@ namespace AldaLin.ViewModels
 			this.FilterSegmentCommand = new Command(this.OnClickFilterSegment);
 			this.FilterTechnologyCommand = new Command(this.OnClickFilterTechnology);
 			this.ClearCheckBoxCommond = new Command(this.ClearCheckBox);
-			this.ProductFilterRibbonBtnCommand = new Command(this.OnclickProducFiltertRibbonBtnAsync);
-			this.FilterRibbonBtnSelectedCommand = new Command(this.OnClickFilteSelectedrRibbonBtn);
+			this.ProductFilterRibbonBtnCommand = new Command(this.OnclickProductFilterRibbonBtnAsync);
+			this.FilterRibbonBtnSelectedCommand = new Command(this.OnClickFilterSelectedRibbonBtn);
 			this.CancelRibbonBtnSelectedCommand = new Command(this.OnClickCancelSelectedFilterItem);
 		}
 
@@ -504,9 +504,9 @@ namespace AldaLin.ViewModels
         }
 
 		/// <summary>
-		/// Ons the click filte selectedr ribbon button.
+		/// Ons the click filter selected ribbon button.
 		/// </summary>
-		async void OnClickFilteSelectedrRibbonBtn()
+		async void OnClickFilterSelectedRibbonBtn()
 		{
 			ShowIndicater();
 
@@ -573,9 +573,9 @@ namespace AldaLin.ViewModels
 		}
 
 		/// <summary>
-		/// Ons the clickproduc filtert ribbon button async.
+		/// Ons the click product filter ribbon button async.
 		/// </summary>
-		async void OnclickProducFiltertRibbonBtnAsync()
+		async void OnclickProductFilterRibbonBtnAsync()
 		{
 			ShowIndicater();
 
@@ -787,7 +787,7 @@ namespace AldaLin.ViewModels
 			}
 			else
 			{
-				OnClickFilteSelectedrRibbonBtn();
+				OnClickFilterSelectedRibbonBtn();
 			}
 			HideIndicater();
 		}

@@ -531,9 +531,9 @@ namespace AldaLin.ViewModels
             MarkFavCommandFromPEntity = new Command<object>(OnClickMarkFavfromFavAndPOIList);
             FilterSegmentCommand = new Command(OnClickFilterSegment);
             FilterTechnologyCommand = new Command(OnClickFilterTechnology);
-            ProductFilterRibbonBtnCommand = new Command<object>(OnclickProducFiltertRibbonBtnAsync);
+            ProductFilterRibbonBtnCommand = new Command<object>(OnclickProductFilterRibbonBtnAsync);
 
-            FilterRibbonBtnSelectedCommand = new Command(OnClickFilteSelectedrRibbonBtn);
+            FilterRibbonBtnSelectedCommand = new Command(OnClickFilterSelectedRibbonBtn);
             CancelRibbonBtnSelectedCommand = new Command<object>(OnClickCancelSelectedFilterItem);
             ShowSearchBarCommand = new Command(OnClickSearch);
             HideSearchBarCommand = new Command(OnClickBackSearchButton);
@@ -853,7 +853,7 @@ namespace AldaLin.ViewModels
         /// list
         /// </summary>
         /// <param name="obj"></param>
-        private async void OnclickProducFiltertRibbonBtnAsync(object obj)
+        private async void OnclickProductFilterRibbonBtnAsync(object obj)
         {    
            
             ShowIndicater();
@@ -900,7 +900,7 @@ namespace AldaLin.ViewModels
         /// On click filter rilbbon and loading product list
         ///  by filter
         /// </summary>
-        private async void OnClickFilteSelectedrRibbonBtn()
+        private async void OnClickFilterSelectedRibbonBtn()
         {
             ShowIndicater();
             View.ProductscrollUp();
